@@ -1,0 +1,76 @@
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using System;
+
+namespace PELTELOR.ElreVia.CSourceCodeObject.ComponentBuilding
+{
+	internal class ApplicationContext
+	{
+		private Guid _applicationGuid;
+		private readonly int _nProjectHandle;
+		private bool _deviceOptionsRead;
+		private IDeviceIdentification _devid;
+		private bool _bSimulationMode;
+
+		public ApplicationContext(int handle, Guid applicationGuid)
+		{
+			_nProjectHandle = handle;
+			_applicationGuid = applicationGuid;
+		}
+
+		internal IDeviceIdentification DeviceIdentification
+		{
+			get
+			{
+				if (!_deviceOptionsRead) ReadDeviceOptions();
+				return _devid;
+			}
+		}
+
+		internal bool SimulationMode
+		{
+			get
+			{
+				if (!_deviceOptionsRead) ReadDeviceOptions();
+				return _bSimulationMode;
+			}
+		}
+
+		public int ProjectHandle => _nProjectHandle;
+
+		public Guid ApplicationGuid => _applicationGuid;
+
+		private void ReadDeviceOptions()
+		{
+			IMetaObjectStub parent = APEnvironment.ObjectMgr.GetMetaObjectStub(_nProjectHandle, _applicationGuid);
+			// The loop keeps climbing after a match, so each device found overwrites the last and
+			// the device nearest the root wins. The application object itself is never checked.
+			while (parent.ParentObjectGuid != Guid.Empty)
+			{
+				parent = APEnvironment.ObjectMgr.GetMetaObjectStub(_nProjectHandle, parent.ParentObjectGuid);
+				if (typeof(IDeviceObject).IsAssignableFrom(parent.ObjectType))
+				{
+					IDeviceObject deviceObject = (IDeviceObject)APEnvironment.ObjectMgr.GetObjectToRead(parent.ProjectHandle, parent.ObjectGuid).Object;
+					if (deviceObject is IDeviceObject4)
+					{
+						// Devices that are not IDeviceObject4 leave the simulation flag at its
+						// prior value, false unless an outer device set it.
+						_bSimulationMode = ((IDeviceObject4)deviceObject).SimulationMode;
+					}
+					if (deviceObject is IDeviceObject5 ido)
+					{
+						_devid = ido.DeviceIdentificationNoSimulation;
+					}
+					else
+					{
+						_devid = deviceObject.DeviceIdentification;
+					}
+				}
+			}
+			// Set only after a full walk, so a throwing lookup is retried on the next access. With
+			// no device ancestor, the identification stays null.
+			_deviceOptionsRead = true;
+		}
+	}
+}

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.ComponentModel;
 using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.CSourceComponentBuilder;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.ObjectManagerUtilities;
 
@@ -27,6 +29,27 @@ namespace PELTELOR.ElreVia.CSourceCodeObject {
         /// </summary>
         public static IDeviceCatalogue2 CreateFirstDeviceCatalogue() => s_bag.Value.DeviceCataloguesProvider.CreateFirst();
         public static IDeviceRepository DeviceRepository => s_bag.Value.DeviceRepositoryProvider.Value;
+        public static Core.Messages.IMessageStorage MessageStorage => s_bag.Value.MessageStorageProvider.Value;
+        public static Core.Compiler.ICompilerMessageCategory CompilerMessageCategory => s_bag.Value.CompilerMessageCategoryProvider.Value;
+        public static Core.Online.IOnlineUIServices OnlineUIMgr => s_bag.Value.OnlineUIMgrProvider.Value;
+        /// <summary>
+        /// The system instance the host created; it stores itself here once all system instances exist.
+        /// </summary>
+        public static CSourceComponentEventWatcher CSourceComponentEventWatcher { get; internal set; }
+        /// <summary>
+        /// TypeGuid of the host's build property, the one CreateBuildProperty makes.
+        /// </summary>
+        public static readonly Guid BuildPropertyTypeGuid = new Guid("{4F3A1C2E-8B7D-4E11-9C55-0B1D2E3F4A51}");
+        public static IBuildProperty2 CreateBuildProperty() => s_bag.Value.BuildPropertiesProvider.CreateFirst();
+        public static Core.Objects.IFolderObject CreateFolderObject() => s_bag.Value.FolderObjectsProvider.CreateFirst();
+        public static TextDocument.ITextDocument CreateTextDocument() => s_bag.Value.TextDocumentsProvider.CreateFirst();
+        public static Core.Objects.IObjectFactory CreatePOUObjectFactory() => s_bag.Value.POUObjectFactoriesProvider.CreateFirst();
+        public static Core.Objects.IObjectFactory CreateDUTObjectFactory() => s_bag.Value.DUTObjectFactoriesProvider.CreateFirst();
+        public static LanguageModelUtilities.IRTSComponentExporter2 CreateRTSComponentExporter() => s_bag.Value.RTSComponentExportersProvider.CreateFirst();
+        /// <summary>
+        /// A new instance of every builder factory on each enumeration.
+        /// </summary>
+        public static IEnumerable<ICSourceComponentBuilderFactory> ComponentBuilderFactories => s_bag.Value.ComponentBuilderFactoriesProvider;
         /// <summary>
         /// Lazy's default mode is thread-safe, so concurrent first accesses still inject only once.
         /// </summary>
@@ -68,5 +91,35 @@ namespace PELTELOR.ElreVia.CSourceCodeObject {
 
         [InjectSingleInstance(Shared = true)]
         public ISharedSingleInstanceProvider<IDeviceRepository> DeviceRepositoryProvider { get; private set; } = null!;
+
+        [InjectSingleInstance(Shared = true)]
+        public ISharedSingleInstanceProvider<Core.Messages.IMessageStorage> MessageStorageProvider { get; private set; } = null!;
+
+        [InjectSingleInstance(Shared = true)]
+        public ISharedSingleInstanceProvider<Core.Compiler.ICompilerMessageCategory> CompilerMessageCategoryProvider { get; private set; } = null!;
+
+        [InjectSingleInstance(Shared = true)]
+        public ISharedSingleInstanceProvider<Core.Online.IOnlineUIServices> OnlineUIMgrProvider { get; private set; } = null!;
+
+        [InjectMultipleInstances]
+        public IMultipleInstancesProvider<IBuildProperty2> BuildPropertiesProvider { get; private set; } = null!;
+
+        [InjectMultipleInstances]
+        public IMultipleInstancesProvider<Core.Objects.IFolderObject> FolderObjectsProvider { get; private set; } = null!;
+
+        [InjectMultipleInstances]
+        public IMultipleInstancesProvider<TextDocument.ITextDocument> TextDocumentsProvider { get; private set; } = null!;
+
+        [InjectMultipleInstances]
+        public IMultipleInstancesProvider<POUObject.IPOUObjectFactory> POUObjectFactoriesProvider { get; private set; } = null!;
+
+        [InjectMultipleInstances]
+        public IMultipleInstancesProvider<DUTObject.IDUTObjectFactory> DUTObjectFactoriesProvider { get; private set; } = null!;
+
+        [InjectMultipleInstances]
+        public IMultipleInstancesProvider<LanguageModelUtilities.IRTSComponentExporter2> RTSComponentExportersProvider { get; private set; } = null!;
+
+        [InjectMultipleInstances]
+        public IMultipleInstancesProvider<ICSourceComponentBuilderFactory> ComponentBuilderFactoriesProvider { get; private set; } = null!;
     }
 }

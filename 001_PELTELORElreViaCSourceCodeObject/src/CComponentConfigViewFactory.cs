@@ -44,7 +44,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
 		{
 			get
 			{
-				return CSourceCodeObject.Resources.Resources.CComponent;
+				return Resources.Resources.CComponent;
 			}
 		}
 

@@ -6,8 +6,8 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.CSourceCodeObject.ComponentBuilding;
 using PELTELOR.ElreVia.CSourceCodeObject.Resources;
-using PELTELOR.ElreVia.CSourceCodeObject.ResourceFiles;
 using resource = PELTELOR.ElreVia.CSourceCodeObject.Resources.Resources;
+using ApplicationContext = PELTELOR.ElreVia.CSourceCodeObject.ComponentBuilding.ApplicationContext;
 
 namespace PELTELOR.ElreVia.CSourceCodeObject
 {

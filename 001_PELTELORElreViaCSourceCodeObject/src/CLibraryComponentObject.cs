@@ -290,6 +290,11 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
 			get { return false; }
 		}
 
+		public IProjectSourceHandler GetProjectSourceHandler()
+		{
+			return new LibraryModuleSourceHandler();
+		}
+
 		#endregion
 	}
 }

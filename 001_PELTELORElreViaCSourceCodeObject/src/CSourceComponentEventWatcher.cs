@@ -26,6 +26,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
     {
         public void OnAllSystemInstancesAvailable()
         {
+            APEnvironment.CSourceComponentEventWatcher = this;
             this.AttachEvents();
         }
 

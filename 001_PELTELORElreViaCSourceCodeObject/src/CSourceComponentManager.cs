@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 using PELTELOR.ElreVia.CSourceCodeObject.ComponentBuilding;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
 
 namespace PELTELOR.ElreVia.CSourceCodeObject {
@@ -26,12 +28,37 @@ namespace PELTELOR.ElreVia.CSourceCodeObject {
             // Simulation supplies no modules, and returns an empty array rather than null.
             return appContext.SimulationMode? 
                 Array.Empty<ICComponentObject>(): 
-                Common.GetAllComponentsInLibs(appContext.DeviceIdentification, appContext.ApplicationGuid).ToArray();
+                Common.GetAllComponentsInLibs(appContext.DeviceIdentification, appContext.ApplicationGuid)
+                    .Concat(Common.GetAllCComponents(appContext.ProjectHandle, appContext.ApplicationGuid)).ToArray();
         } 
+
+        /// <summary>
+        /// Resets the compiled state of every C source component of the application, e.g. after a
+        /// rename, because the dynamic object's file name contains the application name.
+        /// </summary>
+        public void CleanAllApplicationDynamicModules(Guid gdApplication) {
+            int handle = APEnvironment.Engine.Projects.PrimaryProject.Handle;
+            foreach (DeviceSpecificSourceComponent component in Common.GetAllCComponents(handle, gdApplication)) {
+                IMetaObject metaObject = APEnvironment.ObjectMgr.GetObjectToModify(component.ComponentObject.MetaObject);
+                try {
+                    ((CSourceComponentObject)metaObject.Object).ResetCompiled();
+                }
+                finally {
+                    APEnvironment.ObjectMgr.SetObject(metaObject, true, null);
+                }
+            }
+        }
+
+        /// <summary>
+        /// All C source and library components of the primary project.
+        /// </summary>
+        public IEnumerable<ICComponentObjectCommon> GetAllDynamicModulesInProject() =>
+            APEnvironment.ObjectMgrUtilities.GetAllObjects(APEnvironment.Engine.Projects.PrimaryProject.Handle, typeof(ICComponentObjectCommon))
+                .OfType<ICComponentObjectCommon>().ToArray();
 
 
         /// <summary>
-        /// Only library components that also implement IDynamicModule are returned; the others are
+        /// Only components that also implement IDynamicModule are returned; the others are
         /// dropped.
         /// </summary>
         public IDynamicModule[] GetDynamicModules(Guid applicationGuid) =>

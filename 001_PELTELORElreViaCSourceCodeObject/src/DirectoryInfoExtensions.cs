@@ -45,7 +45,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
             }
         }
 
-        internal static string NormalizePath(string path)
+        internal static string NormalizePath(this string path)
         {
             string normalizedPath = string.Empty;
 
@@ -66,7 +66,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
             return normalizedPath;
         }
 
-        internal static void TruncateFile(string fullname)
+        internal static void TruncateFile(this string fullname)
         {
             // An existing file is cut to zero length in place. A missing one is created empty,
             // without a BOM.

@@ -145,7 +145,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
         /// <param name="cObj">The source component container</param>
         /// <param name="headers">The header checksum result</param>
         /// <param name="project">The project checksum result</param>
-        private static void CalculateCRCOfComponent(CSourceComponentObject cObj, out uint headers, out uint project)
+        internal static void CalculateCRCOfComponent(CSourceComponentObject cObj, out uint headers, out uint project)
         {
             // Sorting by file path makes the checksum independent of tree order, matching the
             // FullName ordering used for the disk side.

@@ -6,6 +6,8 @@ using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.Core.Options;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Compiler;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.DeviceObject;
 
 
 namespace PELTELOR.ElreVia.CSourceComponentBuilder
@@ -44,5 +46,40 @@ namespace PELTELOR.ElreVia.CSourceComponentBuilder
       get { return s_bag.Value.ObjectMgrProvider.Value; }
     }
 
+    public static IDeviceRepository DeviceRepository
+    {
+      get { return s_bag.Value.DeviceRepositoryProvider.Value; }
+    }
+  }
+
+  /// <summary>
+  /// The constructor fills the members by injection, as in the plug-in's own bag.
+  /// </summary>
+  internal class DependencyBag : IDependencyInjectable
+  {
+    public DependencyBag()
+    {
+      Core.ComponentModel.ComponentModel.Singleton.InjectDependencies(this, GetType());
+    }
+
+    public void InjectionComplete() { }
+
+    [InjectSingleInstance(Shared = true)]
+    public ISharedSingleInstanceProvider<IMessageServiceWithKeys> MessageServiceProvider { get; private set; }
+
+    [InjectFrameForm]
+    public IWinFormWrapperProxy FrameFormProxy { get; private set; }
+
+    [InjectSingleInstance(Shared = true)]
+    public ISharedSingleInstanceProvider<IEngine> EngineProvider { get; private set; }
+
+    [InjectSingleInstance(Shared = true)]
+    public ISharedSingleInstanceProvider<IOptionStorage> OptionStorageProvider { get; private set; }
+
+    [InjectSingleInstance(Shared = true)]
+    public ISharedSingleInstanceProvider<IObjectManager8> ObjectMgrProvider { get; private set; }
+
+    [InjectSingleInstance(Shared = true)]
+    public ISharedSingleInstanceProvider<IDeviceRepository> DeviceRepositoryProvider { get; private set; }
   }
 }

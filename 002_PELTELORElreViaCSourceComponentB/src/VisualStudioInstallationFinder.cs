@@ -6,6 +6,7 @@ using Microsoft.Win32;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.ExceptionHandling;
+using PELTELOR.ElreVia.CSourceComponentBuilder.Resources;
 
 namespace PELTELOR.ElreVia.CSourceComponentBuilder
 {

@@ -158,9 +158,9 @@ namespace PELTELOR.ElreVia.CSourceCodeObject.Commands
 
 							}
 						}
+						else
+							compileContext = APEnvironment.LanguageModelMgr.GetCompileContext(appGuid);
 
-						// As with opening the IDE, an up-to-date application leaves compileContext
-						// null and reports the error.
 						if ((compileContext != null) && isCompileSuccessful)
 						{
 							IECDeclarationsToCStubs converter = new IECDeclarationsToCStubs();

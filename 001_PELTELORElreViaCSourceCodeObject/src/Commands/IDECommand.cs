@@ -129,6 +129,8 @@ namespace PELTELOR.ElreVia.CSourceCodeObject.Commands
 				CSourceComponentObject cmpObject = metaComponent.Object as CSourceComponentObject;
 				TemporaryWorkFolder workFolder = null;
 				ComponentBuilder cmpBuilder = null;
+				//Suspend building
+				APEnvironment.CSourceComponentEventWatcher.SuspendBuilding();
 				try
 				{
 					//build base location
@@ -143,14 +145,11 @@ namespace PELTELOR.ElreVia.CSourceCodeObject.Commands
 						return;
 					}
 
-					//Suspend building
-					APEnvironment.CSourceComponentEventWatcher.SuspendBuilding();
 					//perform compilation if application is not up to date
 					bool isCompileSuccessful = true;
 					Guid appGuid = Common.GetApplicationForObject(cmpObject.MetaObject);
 					ICompileContext compileContext = null;
-					// The IDE is opened only with a compile context; if the application is already
-					// up to date, compileContext stays null and the error message is shown.
+					// The IDE is opened only with a compile context of a successfully compiled application.
 					if (!APEnvironment.LanguageModelMgr.IsUpToDate(appGuid))
 					{
 						try
@@ -167,6 +166,8 @@ namespace PELTELOR.ElreVia.CSourceCodeObject.Commands
 						}
 
 					}
+					else
+						compileContext = APEnvironment.LanguageModelMgr.GetCompileContext(appGuid);
 
 					if ((compileContext != null) && isCompileSuccessful)
 					{

@@ -15,7 +15,6 @@ using PELTELOR.ElreVia.VarDeclObject;
 using PELTELOR.ElreVia.CSourceCodeObject.ComponentBuilding;
 using PELTELOR.ElreVia.CSourceCodeObject.Resources;
 using PELTELOR.ElreVia.CSourceCodeObject;
-using PELTELOR.ElreVia.CSourceCodeObject.STSourceProviding;
 
 namespace PELTELOR.ElreVia.CSourceCodeObject.Commands
 {

@@ -2,6 +2,7 @@ using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
 using System;
+using System.Linq;
 
 namespace PELTELOR.ElreVia.CSourceCodeObject.ComponentBuilding
 {
@@ -40,6 +41,23 @@ namespace PELTELOR.ElreVia.CSourceCodeObject.ComponentBuilding
 		public int ProjectHandle => _nProjectHandle;
 
 		public Guid ApplicationGuid => _applicationGuid;
+
+		/// <summary>
+		/// True when a C source component lies below the application.
+		/// </summary>
+		internal bool IsApplicationWithCComponent()
+		{
+			return Common.GetAllCComponents(_nProjectHandle, _applicationGuid).Any();
+		}
+
+		/// <summary>
+		/// True when some builder factory accepts the device above the application.
+		/// </summary>
+		internal bool IsComponentBuilderAvailable()
+		{
+			IDeviceIdentification devid = DeviceIdentification;
+			return devid != null && APEnvironment.ComponentBuilderFactories.Any(factory => factory.AcceptsDevice(devid));
+		}
 
 		private void ReadDeviceOptions()
 		{

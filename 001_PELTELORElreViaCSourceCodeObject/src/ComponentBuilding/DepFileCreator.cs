@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using PELTELOR.ElreVia.CSourceComponentBuilder;
 using PELTELOR.ElreVia.SharpedClang;
 using PELTELOR.ElreVia.Utilities;
 

@@ -2,19 +2,19 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using _3S.ElreVia.Compiler;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Core.Printing;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Compiler;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.Printing;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.CSourceCodeObject
+namespace PELTELOR.ElreVia.CSourceCodeObject
 {
 	[TypeGuid("{590EFBF5-42F3-49FF-9FCA-B8C13B9060A5}")]
 	[AssociatedOnlineHelpTopic("elrevia.chm::/_cds_obj_c_implemented_library.htm")]
@@ -148,7 +148,7 @@ namespace _3S.ElreVia.CSourceCodeObject
 				}
 				if (bSuccess == false)
 				{
-					APEnvironment.MessageService.Error(_3S.ElreVia.CSourceCodeObject.Resources.Strings.Err_AddingLibObjectFile, "Err_AddingLibObjectFile");
+					APEnvironment.MessageService.Error(PELTELOR.ElreVia.CSourceCodeObject.Resources.Strings.Err_AddingLibObjectFile, "Err_AddingLibObjectFile");
 				}
 			}
 		}
@@ -247,7 +247,7 @@ namespace _3S.ElreVia.CSourceCodeObject
 		{
 			get
 			{
-				return _3S.ElreVia.CSourceCodeObject.Resources.Resources.CComponent;
+				return PELTELOR.ElreVia.CSourceCodeObject.Resources.Resources.CComponent;
 			}
 		}
 
@@ -302,7 +302,7 @@ namespace _3S.ElreVia.CSourceCodeObject
 
 		public IPrintPainterEx CreatePrintPainter(long nPosition, int nLength)
 		{			
-			return new _3S.ElreVia.CSourceCodeObject.Printing.LibraryComponentConfigPrintPainter((CLibraryComponentObject)_metaObject.Object, this.Control.Font);
+			return new PELTELOR.ElreVia.CSourceCodeObject.Printing.LibraryComponentConfigPrintPainter((CLibraryComponentObject)_metaObject.Object, this.Control.Font);
 		}
 		
 		#endregion
@@ -333,7 +333,7 @@ namespace _3S.ElreVia.CSourceCodeObject
 			this.tabControl1 = new System.Windows.Forms.TabControl();
 			this.tabPage2 = new System.Windows.Forms.TabPage();
 			this.groupBox2 = new System.Windows.Forms.GroupBox();
-			this._ttvObjectFiles = new _3S.ElreVia.Controls.Controls.TreeTableView();
+			this._ttvObjectFiles = new PELTELOR.ElreVia.Controls.Controls.TreeTableView();
 			this._btnRemoveObject = new System.Windows.Forms.Button();
 			this._btnAddObject = new System.Windows.Forms.Button();
 			this.tabControl1.SuspendLayout();
@@ -434,7 +434,7 @@ namespace _3S.ElreVia.CSourceCodeObject
 		{
 			get 
 			{
-				return _3S.ElreVia.CSourceCodeObject.Resources.Strings.CCompiledCmpConfigControlFactory_Name;
+				return PELTELOR.ElreVia.CSourceCodeObject.Resources.Strings.CCompiledCmpConfigControlFactory_Name;
 			}
 		}
 
@@ -442,7 +442,7 @@ namespace _3S.ElreVia.CSourceCodeObject
 		{
 			get 
 			{
-				return _3S.ElreVia.CSourceCodeObject.Resources.Strings.CCompiledCmpConfigControlFactory_Descr;
+				return PELTELOR.ElreVia.CSourceCodeObject.Resources.Strings.CCompiledCmpConfigControlFactory_Descr;
 			}
 		}
 
@@ -450,7 +450,7 @@ namespace _3S.ElreVia.CSourceCodeObject
 		{
 			get 
 			{			
-				return _3S.ElreVia.CSourceCodeObject.Resources.Resources.CComponent;
+				return PELTELOR.ElreVia.CSourceCodeObject.Resources.Resources.CComponent;
 			}
 		}
 

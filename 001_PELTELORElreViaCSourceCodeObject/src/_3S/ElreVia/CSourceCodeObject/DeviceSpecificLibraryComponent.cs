@@ -1,14 +1,14 @@
 using System;
-using _3S.ElreVia.Compiler;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Printing;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Compiler;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Printing;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.DeviceObject;
 
-namespace _3S.ElreVia.CSourceCodeObject
+namespace PELTELOR.ElreVia.CSourceCodeObject
 {
     #region CDeviceSpecificLibraryComponent
 

@@ -4,15 +4,15 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.IO;
 using System.Windows.Forms;
-using _3S.ElreVia.Compiler;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Controls.Collections;
-using _3S.ElreVia.CSourceCodeObject.Resources;
+using PELTELOR.ElreVia.Compiler;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Controls.Collections;
+using PELTELOR.ElreVia.CSourceCodeObject.Resources;
 
-namespace _3S.ElreVia.CSourceCodeObject
+namespace PELTELOR.ElreVia.CSourceCodeObject
 {
 	/// <summary>
 	/// Flat list model with one root row per device mapping. The column order fixed here must match
@@ -113,7 +113,7 @@ namespace _3S.ElreVia.CSourceCodeObject
 		/// <summary>
 		/// Created once and shared by all rows that have no device icon.
 		/// </summary>
-		static Bitmap DEFAULT_DEV_ICON = Bitmap.FromHicon(_3S.ElreVia.CSourceCodeObject.Resources.Resources.DeviceIconSmall.Handle);
+		static Bitmap DEFAULT_DEV_ICON = Bitmap.FromHicon(PELTELOR.ElreVia.CSourceCodeObject.Resources.Resources.DeviceIconSmall.Handle);
 
 		internal DeviceNode(ObjectToDeviceMappingModel model, IDeviceDescription devdesc, IDeviceIdentification devid, StoredDynamicObject dynObj)
 		{

@@ -1,11 +1,11 @@
 using System;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.DeviceObject;
 
-namespace _3S.ElreVia.CSourceCodeObject
+namespace PELTELOR.ElreVia.CSourceCodeObject
 {
 	/// <summary>
 	/// Persisted with the project. The serialization names are storage keys, so renaming them

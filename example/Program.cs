@@ -54,7 +54,8 @@ namespace PELTELOR.ElreVia.Example
 				}
 				catch (Exception e)
 				{
-					Console.WriteLine("error: " + (e is TargetInvocationException ? e.InnerException : e).GetType().Name + ": " + (e.InnerException ?? e).Message);
+					Exception x = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
+					Console.WriteLine("error: " + x.GetType().Name + ": " + x.Message);
 				}
 			}
 		}
@@ -193,12 +194,12 @@ namespace PELTELOR.ElreVia.Example
 			Size size = new Size(Math.Max(page.Width, 320), page.Height + 36);
 			Form form = new Form { Text = title, ClientSize = size, StartPosition = FormStartPosition.CenterScreen };
 			FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 36, FlowDirection = FlowDirection.RightToLeft };
-			Button cancel = new Button { Text = okCancel ? "Cancel" : "Close", DialogResult = DialogResult.Cancel };
+			Button cancel = new Button { Text = okCancel ? "Cancel" : "Close", DialogResult = DialogResult.Cancel, TabIndex = 1 };
 			buttons.Controls.Add(cancel);
 			form.CancelButton = cancel;
 			if (okCancel)
 			{
-				Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK };
+				Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, TabIndex = 0 };
 				buttons.Controls.Add(ok);
 				form.AcceptButton = ok;
 			}

@@ -25,11 +25,13 @@ namespace PELTELOR.ElreVia.CSourceCodeObject {
                 gdApplication
             ); 
             
-            // Simulation supplies no modules, and returns an empty array rather than null.
+            // Simulation supplies no modules, and returns an empty array rather than null. Own modules
+            // count only while compiled (an uncompiled one has no object to download).
             return appContext.SimulationMode? 
                 Array.Empty<ICComponentObject>(): 
                 Common.GetAllComponentsInLibs(appContext.DeviceIdentification, appContext.ApplicationGuid)
-                    .Concat(Common.GetAllCComponents(appContext.ProjectHandle, appContext.ApplicationGuid)).ToArray();
+                    .Concat(Common.GetAllCComponents(appContext.ProjectHandle, appContext.ApplicationGuid)
+                        .Where(c => ((DeviceSpecificSourceComponent)c).ComponentObject.Compiled)).ToArray();
         } 
 
         /// <summary>

@@ -191,12 +191,12 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
 		}
 
 		/// <summary>
-		/// True when the component is not compiled, or its sources or build settings changed since
-		/// the last build.
+		/// True when the component is compiled but its sources or build settings changed since the
+		/// last build (an uncompiled one is built anyway, without being reset first).
 		/// </summary>
 		internal bool NeedsRebuild()
 		{
-			return !Compiled || CalculateBuildChecksum() != _buildChecksum;
+			return Compiled && CalculateBuildChecksum() != _buildChecksum;
 		}
 
 		/// <summary>

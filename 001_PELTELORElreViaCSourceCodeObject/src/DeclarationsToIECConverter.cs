@@ -467,7 +467,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
             
             IPSNode2 folderForInterface = null;
             bool bFolderForInterfaceExists = false;
-            foreach (IPSNode node in folderForInterface.GetNodes())
+            foreach (IPSNode node in projectStructure.GetNodes())
             {
                 if (node.GetName(false) == Strings.FolderNameInterface)
                 {

@@ -70,6 +70,7 @@ namespace PELTELOR.ElreVia.CSourceComponentBuilder
         return Directory.GetFiles(componentsDir, "*Itf.h")
           .Select(f => Path.GetFileName(f))
           .Select(f => f.Substring(0, f.Length - "Itf.h".Length))
+          .Where(n => n != "Cmp") // CmpItf.h is the SDK's common part of all interfaces
           .OrderBy(n => n, StringComparer.Ordinal)
           .ToList();
       }

@@ -79,7 +79,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 
 		static IDeviceDescription[] Load()
 		{
-			string dir = Path.GetDirectoryName(typeof(DeviceRepository).Assembly.Location);
+			string dir = Path.GetDirectoryName(new Uri(typeof(DeviceRepository).Assembly.CodeBase).LocalPath);
 			string file = Path.Combine(dir, "devices.txt");
 			var list = new List<IDeviceDescription>();
 			if (!File.Exists(file))

@@ -13,6 +13,9 @@ namespace PELTELOR.ElreVia.SharpedClang
 
 		Dictionary<string, CTypeInfo> _types;
 
+		/// <summary>libclang's crash recovery installs signal handlers that break Mono's own (a null reference then kills the process).</summary>
+		static Clang() => Environment.SetEnvironmentVariable("LIBCLANG_DISABLE_CRASH_RECOVERY", "1");
+
 		/// <summary>Functions declared or defined in the file itself (not in the headers it includes).</summary>
 		public IList<CFunctionDeclaration> getAllFunctions(string file)
 		{

@@ -22,15 +22,15 @@ namespace PELTELOR.ElreVia.Utilities
 		public AuthFileStream(string path, FileMode mode, FileAccess access, FileShare share) : base(path, mode, access, share) { }
 	}
 
-	/// <summary>A text position: line in the high bits, column in the low 16 bits.</summary>
+	/// <summary>A text position: line in the low 32 bits, column in the 16 bits above, so a bare line number is the position of its first column.</summary>
 	public static class PositionHelper
 	{
-		public static long CombinePosition(long line, short column) => (line << 16) | (ushort)column;
+		public static long CombinePosition(long line, short column) => (line & 0xFFFFFFFFL) | ((long)(ushort)column << 32);
 
 		public static void SplitPosition(long position, out long line, out short column)
 		{
-			line = position >> 16;
-			column = (short)(position & 0xFFFF);
+			line = position & 0xFFFFFFFFL;
+			column = (short)(position >> 32);
 		}
 	}
 

@@ -78,6 +78,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		readonly Stack<Edit> _redo = new Stack<Edit>();
 		string _lastText = string.Empty;
 		bool _applying;
+		/// <summary>The stand-in's own selection: Mono's multiline TextBox miscounts selections that cross a '\n'.</summary>
+		int _selStart, _selLength;
 
 		public SynEdControl()
 		{
@@ -99,39 +101,57 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		{
 			get
 			{
-				int start = SelectionStart;
-				return new[] { new Selection(Buffer.FindLineByOffset(start), start, start + SelectionLength) };
+				return new[] { new Selection(Buffer.FindLineByOffset(_selStart), _selStart, _selStart + _selLength) };
 			}
 			set
 			{
 				if (value != null && value.Length > 0)
-					Select(value[0].Start, value[0].End - value[0].Start);
+					SetSel(value[0].Start, value[0].End - value[0].Start);
 			}
 		}
 
 		public void SetSelection(RangeSelection range)
 		{
-			Select(range.Start, range.End - range.Start);
+			SetSel(range.Start, range.End - range.Start);
+		}
+
+		void SetSel(int nStart, int nLength)
+		{
+			_selStart = nStart;
+			_selLength = nLength;
+			Select(nStart, nLength);
+		}
+
+		/// <summary>Takes the selection the user made with keys or mouse (its start and text are right in Mono).</summary>
+		void TakeSelection()
+		{
+			_selStart = base.SelectionStart;
+			_selLength = base.SelectedText.Length;
+		}
+
+		public new void SelectAll()
+		{
+			SetSel(0, TextLength);
 		}
 
 		/// <summary>Moves the caret; a selection that holds the new position is kept.</summary>
 		public void MoveCaretPosition(int nOffset)
 		{
-			if (nOffset < SelectionStart || nOffset > SelectionStart + SelectionLength)
-				Select(nOffset, 0);
+			if (nOffset < _selStart || nOffset > _selStart + _selLength)
+				SetSel(nOffset, 0);
 			ScrollToCaret();
 		}
 
 		public void SelectWord()
 		{
 			string text = Text;
-			int start = Math.Min(SelectionStart, text.Length);
+			int start = Math.Min(_selStart, text.Length);
 			int end = start;
 			while (start > 0 && IsWordChar(text[start - 1]))
 				start--;
 			while (end < text.Length && IsWordChar(text[end]))
 				end++;
-			Select(start, end - start);
+			SetSel(start, end - start);
 		}
 
 		static bool IsWordChar(char c)
@@ -140,10 +160,30 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		}
 
 		public new bool CanUndo { get { return !ReadOnly && _undo.Count > 0; } }
-		public bool CanCut { get { return !ReadOnly && SelectionLength > 0; } }
-		public bool CanCopy { get { return SelectionLength > 0; } }
+		public bool CanCut { get { return !ReadOnly && _selLength > 0; } }
+		public bool CanCopy { get { return _selLength > 0; } }
 		public bool CanPaste { get { return !ReadOnly && Clipboard.ContainsText(); } }
-		public bool CanDelete { get { return !ReadOnly && (SelectionLength > 0 || SelectionStart < TextLength); } }
+		public bool CanDelete { get { return !ReadOnly && (_selLength > 0 || _selStart < TextLength); } }
+
+		public new void Cut()
+		{
+			if (!CanCut)
+				return;
+			Copy();
+			SelectedText = string.Empty;
+		}
+
+		public new void Copy()
+		{
+			if (CanCopy)
+				Clipboard.SetText(SelectedText);
+		}
+
+		public new void Paste()
+		{
+			if (CanPaste)
+				SelectedText = Clipboard.GetText();
+		}
 
 		public new void Undo()
 		{
@@ -161,8 +201,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 		{
 			if (!CanDelete)
 				return;
-			if (SelectionLength == 0)
-				Select(SelectionStart, 1);
+			if (_selLength == 0)
+				_selLength = 1;
 			SelectedText = string.Empty;
 		}
 
@@ -187,7 +227,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				_applying = false;
 			}
 			(bUndo ? _redo : _undo).Push(edit);
-			Select(edit.Start + insert.Length, 0);
+			SetSel(edit.Start + insert.Length, 0);
 			Modified = true;
 		}
 
@@ -198,6 +238,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
 			string text = Text;
 			string last = _lastText;
 			_lastText = text;
+			_selStart = Math.Min(_selStart, text.Length);
+			_selLength = Math.Min(_selLength, text.Length - _selStart);
 			int prefix = 0;
 			while (prefix < last.Length && prefix < text.Length && last[prefix] == text[prefix])
 				prefix++;
@@ -218,6 +260,25 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				ContentInserted?.Invoke(this, EventArgs.Empty);
 		}
 
+		/// <summary>Keeps caret and selection: a TextBox selects all at its first focus.</summary>
+		protected override void OnGotFocus(EventArgs e)
+		{
+			base.OnGotFocus(e);
+			SetSel(_selStart, _selLength);
+		}
+
+		protected override void OnKeyUp(KeyEventArgs e)
+		{
+			base.OnKeyUp(e);
+			TakeSelection();
+		}
+
+		protected override void OnMouseUp(MouseEventArgs e)
+		{
+			base.OnMouseUp(e);
+			TakeSelection();
+		}
+
 		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
 		{
 			if (keyData == (Keys.Control | Keys.Z))
@@ -230,14 +291,34 @@ namespace PELTELOR.ElreVia.Controls.Controls
 				Redo();
 				return true;
 			}
+			if (keyData == (Keys.Control | Keys.A))
+			{
+				SelectAll();
+				return true;
+			}
+			if (keyData == Keys.Delete)
+			{
+				Delete();
+				return true;
+			}
 			return base.ProcessCmdKey(ref msg, keyData);
 		}
 
 		#region designer properties
 		public bool AcceptsEnter { get { return AcceptsReturn; } set { AcceptsReturn = value; } }
 		public bool SingleLine { get { return !Multiline; } set { Multiline = !value; } }
-		public int CaretPosition { get { return SelectionStart; } set { MoveCaretPosition(value); } }
-		public new string SelectedText { get { return base.SelectedText; } set { base.SelectedText = value ?? string.Empty; } }
+		public int CaretPosition { get { return _selStart; } set { MoveCaretPosition(value); } }
+		public new string SelectedText
+		{
+			get { return Text.Substring(_selStart, _selLength); }
+			set
+			{
+				int start = _selStart, length = _selLength;
+				_selLength = 0;
+				Text = Text.Remove(start, length).Insert(start, value ?? string.Empty);
+				SetSel(start + (value ?? string.Empty).Length, 0);
+			}
+		}
 		public bool AcceptsEscape { get; set; }
 		public bool ControlReturnForNewline { get; set; }
 		public int FirstLine { get; set; }

@@ -34,7 +34,14 @@ namespace PELTELOR.ElreVia.Core.Engine
 
 		public IProgressCallback StartLengthyOperation() => new ProgressCallback();
 
-		public object InvokeInPrimaryThread(Delegate method, object[] args, bool wait) => method.DynamicInvoke(args);
+		/// <summary>Runs the call at once on the calling thread (the console host has no message loop to post to), then lets
+		/// that thread handle the messages of the windows the call closed.</summary>
+		public object InvokeInPrimaryThread(Delegate method, object[] args, bool wait)
+		{
+			object result = method.DynamicInvoke(args);
+			System.Windows.Forms.Application.DoEvents();
+			return result;
+		}
 
 		class ProgressCallback : IProgressCallback2
 		{

@@ -55,7 +55,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 		Guid ObjectGuid { get; }
 	}
 
-	public enum Operator { Function, FunctionBlock }
+	public enum Operator { Function, FunctionBlock, Program }
 	public enum TokenType { Identifier }
 	public enum AttributeScope { GlobalMethods }
 	public enum TypeClass { Bool, Byte, Word, DWord, LWord, SInt, USInt, Int, UInt, DInt, UDInt, LInt, ULInt, Real, LReal }
@@ -158,5 +158,44 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 		Version RequiredCompilerVersion { get; }
 		AttributeScope Scope { get; }
 		bool CheckValue(string value, AttributeScope scope, ISignature signature, IVariable variable, out string error);
+	}
+
+	/// <summary>The compiler's language model builder: keeps what a provider gives as plain records.</summary>
+	public class LanguageModelBuilder : ILanguageModelBuilder5
+	{
+		public ILanguageModel CreateLanguageModel(Guid applicationGuid, Guid deviceGuid, Guid objectGuid, string name) => new StructuredLanguageModel();
+		public ILMPOU CreatePou(string name, Guid objectGuid) => new LMPou { Name = name };
+		public ISequenceStatement CreateSequenceStatement(object position) => new SequenceStatement();
+		public IStatement CreatePragmaAttributeStatement(object position, string name, string value) => new PragmaAttributeStatement { Name = name, Value = value };
+		public IStatement ParseInterfaceSnippet(string text, bool b) => new InterfaceSnippetStatement { Text = text };
+	}
+
+	public class StructuredLanguageModel : ILanguageModel
+	{
+		public List<ILMPOU> Pous { get; } = new List<ILMPOU>();
+		public void AddPou(ILMPOU pou) => Pous.Add(pou);
+	}
+
+	public class LMPou : ILMPOU
+	{
+		public string Name { get; internal set; }
+		public ISequenceStatement Interface { get; set; }
+	}
+
+	public class SequenceStatement : ISequenceStatement
+	{
+		public List<IStatement> Statements { get; } = new List<IStatement>();
+		public void AddStatement(IStatement statement) => Statements.Add(statement);
+	}
+
+	public class PragmaAttributeStatement : IStatement
+	{
+		public string Name { get; internal set; }
+		public string Value { get; internal set; }
+	}
+
+	public class InterfaceSnippetStatement : IStatement
+	{
+		public string Text { get; internal set; }
 	}
 }

@@ -3,6 +3,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
+using PELTELOR.ElreVia.Core.Compiler;
+using PELTELOR.ElreVia.Core.Engine;
+using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
@@ -32,30 +35,47 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 			return _contexts.TryGetValue(applicationGuid, out ctx) ? ctx : null;
 		}
 
-		public object GetPrecompileContext(Guid applicationGuid) => new CompileContext(_engine);
+		public object GetPrecompileContext(Guid applicationGuid) => new CompileContext(_engine, g => Signature.Of(_om.Get(_engine.Projects.PrimaryProject.Handle, g)));
 
 		public IScanner CreateScanner(string text, bool a, bool b, bool c, bool d) => new Scanner(text);
 
 		public bool IsUpToDate(Guid applicationGuid) => _upToDate.Contains(applicationGuid);
 
-		/// <summary>BeforeCompile, then a new compile context, then AfterCompile.</summary>
+		/// <summary>
+		/// Clears the compiler messages; BeforeCompile, then the language model of every provider below the application and a new
+		/// compile context, then AfterCompile. True when no compiler error message came.
+		/// </summary>
 		public bool Compile(Guid applicationGuid)
 		{
+			List<KeyValuePair<IMessageCategory, IMessage>> messages = HostStandIn.MessageStorage.Messages;
+			messages.RemoveAll(m => m.Key is ICompilerMessageCategory);
 			BeforeCompile?.Invoke(this, new CompileEventArgs(applicationGuid));
 			CompleteLanguageModel();
-			_contexts[applicationGuid] = new CompileContext(_engine);
-			_upToDate.Add(applicationGuid);
+			int handle = _engine.Projects.PrimaryProject.Handle;
+			foreach (MetaObject mo in Below(handle, applicationGuid))
+				(mo.Object as IStructuredLanguageModelProvider)?.GetStructuredLanguageModel(new LanguageModelBuilder());
+			Dictionary<Guid, Signature> signatures = Below(handle, applicationGuid).Select(Signature.Of).Where(s => s != null).ToDictionary(s => s.ObjectGuid);
+			foreach (Signature s in signatures.Values.Where(s => s.Error != null))
+				HostStandIn.MessageStorage.AddMessage((IMessageCategory)ComponentModel.ComponentModel.Singleton.GetService(typeof(ICompilerMessageCategory)), new CompileMessage(s));
+			_contexts[applicationGuid] = new CompileContext(_engine, g => signatures.TryGetValue(g, out Signature s) ? s : null);
+			if (!signatures.Values.Any(s => s.Error != null))
+				_upToDate.Add(applicationGuid);
 			AfterCompile?.Invoke(this, new CompileEventArgs(applicationGuid));
-			return true;
+			return !messages.Any(m => m.Key is ICompilerMessageCategory && m.Value.Severity == Severity.Error);
 		}
 
 		public void CompleteLanguageModel() { }
 
+		IEnumerable<MetaObject> Below(int handle, Guid objectGuid) =>
+			_om.Get(handle, objectGuid).Children.SelectMany(c => new[] { _om.Get(handle, c) }.Concat(Below(handle, c)));
+
 		class CompileContext : ICompileContext, IPreCompileContext11, ILibraryTable2
 		{
 			readonly IEngine _engine;
-			public CompileContext(IEngine engine) { _engine = engine; }
-			public ISignature GetSignature(Guid objectGuid) => null;
+			readonly Func<Guid, Signature> _signatures;
+			public CompileContext(IEngine engine, Func<Guid, Signature> signatures) { _engine = engine; _signatures = signatures; }
+			/// <summary>The POU's signature; none when its declaration has an error.</summary>
+			public ISignature GetSignature(Guid objectGuid) => _signatures(objectGuid) is Signature s && s.Error == null ? s : null;
 			public object LibraryTable => this;
 			/// <summary>Every loaded library project counts as referenced.</summary>
 			public IEnumerable<Guid> AllReferencedLibraries() =>
@@ -69,7 +89,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 			public int Match(TokenType type, bool consume, out IToken token)
 			{
 				token = null;
-				return Regex.Match(_text, "^[A-Za-z_][A-Za-z0-9_]*").Length;
+				Match m = Regex.Match(_text, @"^(?:\s|\(\*.*?\*\)|//[^\n]*)*([A-Za-z_][A-Za-z0-9_]*)", RegexOptions.Singleline);
+				return Signature.Keywords.Contains(m.Groups[1].Value) ? 0 : m.Groups[1].Length;
 			}
 		}
 

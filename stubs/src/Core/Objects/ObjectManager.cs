@@ -79,6 +79,8 @@ namespace PELTELOR.ElreVia.Core.Objects
 		public string Name { get; internal set; }
 		public Guid ObjectGuid { get; internal set; }
 		public Guid ParentObjectGuid { get; internal set; }
+		/// <summary>The parent in the project structure; unlike ParentObjectGuid it may be a folder (folders only structure the tree).</summary>
+		internal Guid NodeParentGuid;
 		public int ProjectHandle { get; internal set; }
 		public Guid[] SubObjectGuids => Children.ToArray();
 		public IObject Object { get; internal set; }
@@ -133,10 +135,11 @@ namespace PELTELOR.ElreVia.Core.Objects
 		/// <summary>Host side: adds an object under a parent (Guid.Empty: project root) at index (-1: last) and raises ObjectAdded.</summary>
 		public IMetaObject AddObject(int projectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string name, int index = -1)
 		{
-			MetaObject mo = new MetaObject { Name = name, ObjectGuid = objectGuid, ParentObjectGuid = parentGuid, ProjectHandle = projectHandle, Object = obj };
+			MetaObject parent = Get(projectHandle, parentGuid);
+			Guid parentObjectGuid = parent != null && parent.Object is IFolderObject ? parent.ParentObjectGuid : parentGuid;
+			MetaObject mo = new MetaObject { Name = name, ObjectGuid = objectGuid, ParentObjectGuid = parentObjectGuid, NodeParentGuid = parentGuid, ProjectHandle = projectHandle, Object = obj };
 			obj.MetaObject = mo;
 			_projects[projectHandle][objectGuid] = mo;
-			MetaObject parent = Get(projectHandle, parentGuid);
 			if (parent != null)
 				parent.Children.Insert(index < 0 ? parent.Children.Count : index, objectGuid);
 			Changed?.Invoke(projectHandle);
@@ -189,7 +192,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 		IEnumerable<string> Path(int projectHandle, Guid objectGuid)
 		{
 			var names = new List<string>();
-			for (MetaObject mo = Get(projectHandle, objectGuid); mo != null; mo = Get(projectHandle, mo.ParentObjectGuid))
+			for (MetaObject mo = Get(projectHandle, objectGuid); mo != null; mo = Get(projectHandle, mo.NodeParentGuid))
 				names.Insert(0, mo.Name);
 			return names;
 		}
@@ -203,7 +206,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 				return;
 			foreach (Guid child in mo.Children.ToArray())
 				RemoveObject(projectHandle, child);
-			Get(projectHandle, mo.ParentObjectGuid)?.Children.Remove(objectGuid);
+			Get(projectHandle, mo.NodeParentGuid)?.Children.Remove(objectGuid);
 			_projects[projectHandle].Remove(objectGuid);
 			Changed?.Invoke(projectHandle);
 		}
@@ -227,7 +230,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 		{
 			get
 			{
-				Guid p = _om.Get(_handle, ObjectGuid).ParentObjectGuid;
+				Guid p = _om.Get(_handle, ObjectGuid).NodeParentGuid;
 				return p == Guid.Empty ? null : new SVNode(_om, _handle, p);
 			}
 		}
@@ -248,7 +251,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 			return mo == null ? null : new PSNode(_om, mo);
 		}
 
-		public IPSNode[] GetNodes() => _om.All(_handle).Where(m => m.ParentObjectGuid == Guid.Empty).Select(m => (IPSNode)new PSNode(_om, m)).ToArray();
+		public IPSNode[] GetNodes() => _om.All(_handle).Where(m => m.NodeParentGuid == Guid.Empty).Select(m => (IPSNode)new PSNode(_om, m)).ToArray();
 
 		public IPSNode AddNode(Guid objectGuid, IObject obj, string name) => new PSNode(_om, (MetaObject)_om.AddObject(_handle, Guid.Empty, objectGuid, obj, name));
 	}
@@ -265,7 +268,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 		{
 			get
 			{
-				MetaObject p = _om.Get(_mo.ProjectHandle, _mo.ParentObjectGuid);
+				MetaObject p = _om.Get(_mo.ProjectHandle, _mo.NodeParentGuid);
 				return p == null ? null : new PSNode(_om, p);
 			}
 		}

@@ -1,0 +1,121 @@
+using System;
+using System.IO;
+using System.Linq;
+using PELTELOR.ElreVia.Core.Engine;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.CSourceCodeObject;
+using PELTELOR.ElreVia.CSourceCodeObject.LicensedSoftwareMetrics;
+using PELTELOR.ElreVia.CSourceComponentBuilder;
+using Xunit;
+
+namespace PELTELOR.ElreVia.Tests
+{
+	public class BuildOnCompileTests
+	{
+		static CSourceComponentObject Module() => (CSourceComponentObject)HostStandIn.Find("Dev/App/Module").Object;
+
+		/// <summary>A new application with a module of main.c, util.h and sub/extra.c; the builder set to the stand-ins.</summary>
+		static IMetaObject NewModule(string mainText = null)
+		{
+			IMetaObject app = TestHost.NewApplication();
+			string outDir = Path.GetDirectoryName(new Uri(typeof(HostStandIn).Assembly.CodeBase).LocalPath);
+			string path = Environment.GetEnvironmentVariable("PATH");
+			if (!path.StartsWith(Path.Combine(outDir, "Cmd")))
+				Environment.SetEnvironmentVariable("PATH", Path.Combine(outDir, "Cmd") + ":" + path);
+			BuildProperties.Instance().VisualStudioPath = Path.Combine(outDir, "VisualStudio");
+			BuildProperties.Instance().TemporaryBuildFolder = TestHost.TempDir("build");
+			string dir = ModuleCreationTests.SourceFolder();
+			if (mainText != null)
+				File.WriteAllText(Path.Combine(dir, "main.c"), mainText);
+			ModuleCreationTests.CreateModule(dir);
+			HostStandIn.MessageStorage.Messages.Clear();
+			return app;
+		}
+
+		static string[] Messages(Severity severity) =>
+			HostStandIn.MessageStorage.Messages.Where(m => m.Value.Severity == severity).Select(m => m.Value.Text).ToArray();
+
+		[Fact]
+		public void CompileBuildsTheModuleIntoADynamicObjectThatIsHandedToDownloadAndThenUpToDate()
+		{
+			Guid app = NewModule().ObjectGuid;
+
+			Assert.True(HostStandIn.LanguageModelManager.Compile(app));
+
+			Assert.True(Module().Compiled);
+			Assert.Empty(Messages(Severity.Error));
+			IDynamicModule module = Assert.Single(new CSourceComponentManager().GetDynamicModules(app));
+			var component = (ICComponentObject3)module;
+			Assert.Equal("App_CIM_Module.dll", component.Filename);
+			Assert.Equal("CmpCCodeModule", component.ComponentName);
+			byte[] dll = component.GetDynamicObject();
+			Assert.Equal(new byte[] { 0x7F, (byte)'E', (byte)'L', (byte)'F' }, dll.Take(4).ToArray());
+			new CCodeIntegrationLicensedSoftwareMetricProvider().CodeChanged(app, false);
+			Assert.Equal(1UL, CCodeIntegrationLicensedSoftwareMetricStorage.Instance.AllMetricsByAppGuid[app].Size);
+
+			HostStandIn.MessageStorage.Messages.Clear();
+			HostStandIn.LanguageModelManager.Compile(app);
+
+			Assert.Same(dll, Module().GetDynamicObject());
+			Assert.Contains(string.Format(CSourceCodeObject.Resources.Strings.ComponentIsUpToDate, "Module"), Messages(Severity.Information));
+		}
+
+		[Fact]
+		public void ASyntaxErrorFailsTheBuildWithTheCompilersMessageAndLeavesTheModuleUncompiled()
+		{
+			Guid app = NewModule("int main_entry(void) { return 1 }\n").ObjectGuid;
+
+			Assert.False(HostStandIn.LanguageModelManager.Compile(app));
+
+			Assert.False(Module().Compiled);
+			Assert.Contains(Messages(Severity.Error), m => m.Contains("main.c:1:") && m.Contains("error:"));
+			Assert.Contains(string.Format(CSourceCodeObject.Resources.Strings.CComponentDidNotCompileSuccessfully, "Module"), Messages(Severity.Error));
+			Assert.Empty(new CSourceComponentManager().GetDynamicModules(app));
+		}
+
+		[Fact]
+		public void AChangedSourceMakesTheModuleStaleAndRenamingTheApplicationCleansIt()
+		{
+			TestHost.NewApplication();
+			ModuleCreationTests.CreateModule(ModuleCreationTests.SourceFolder());
+			Module().SetCompiled(new byte[] { 1, 2 }, "App_CIM_Module.dll", "CmpCCodeModule");
+			Assert.False(Module().NeedsRebuild());
+
+			((CSourceCodeObject.CSourceCodeObject)HostStandIn.Find("Dev/App/Module/Sources/main.c").Object).ImportText("int main_entry(void) { return 2; }\n");
+			Assert.True(Module().NeedsRebuild());
+
+			IMetaObject app = HostStandIn.Find("Dev/App");
+			HostStandIn.ObjectManager.RenameObject(app.ProjectHandle, app.ObjectGuid, "App2");
+			var renamed = (CSourceComponentObject)HostStandIn.Find("Dev/App2/Module").Object;
+			Assert.False(renamed.Compiled);
+			Assert.Empty(renamed.GetDynamicObject());
+		}
+
+		[Fact]
+		public void EachCSourceGivesTheCompilerItsStubFunctionWithTheChecksumOfItsTextAndIsAlwaysLinked()
+		{
+			TestHost.NewApplication();
+			ModuleCreationTests.CreateModule(ModuleCreationTests.SourceFolder());
+			IMetaObject main = HostStandIn.Find("Dev/App/Module/Sources/main.c");
+			var source = (CSourceCodeObject.CSourceCodeObject)main.Object;
+			Func<string> checksum = () =>
+			{
+				var model = (StructuredLanguageModel)source.GetStructuredLanguageModel(new LanguageModelBuilder());
+				var pou = (LMPou)Assert.Single(model.Pous);
+				Assert.StartsWith("__Module_main_c_", pou.Name);
+				var statements = ((SequenceStatement)pou.Interface).Statements;
+				Assert.Contains(statements, s => (s as InterfaceSnippetStatement)?.Text.Contains("FUNCTION " + pou.Name) == true);
+				return statements.OfType<PragmaAttributeStatement>().Single(a => a.Name == "uptodate_check_checksum").Value;
+			};
+
+			string before = checksum();
+			source.ImportText("int main_entry(void) { return 2; }\n");
+
+			Assert.NotEqual(before, checksum());
+			Assert.True(((BuildProperty)main.GetProperty(new Guid("{4F3A1C2E-8B7D-4E11-9C55-0B1D2E3F4A51}"))).LinkAlways);
+		}
+	}
+}

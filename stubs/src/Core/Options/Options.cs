@@ -23,7 +23,7 @@ namespace PELTELOR.ElreVia.Core.Options
 	/// <summary>Values are stored per full key path, one line each: path TAB type TAB escaped value.</summary>
 	public class OptionStorage : IOptionStorage
 	{
-		public static string FilePath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".elrevia-standin", "options.txt");
+		public static string FilePath => Path.Combine(Environment.GetEnvironmentVariable("HOME") ?? Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".elrevia-standin", "options.txt");
 
 		readonly Dictionary<string, object> _values = new Dictionary<string, object>();
 

@@ -503,13 +503,14 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
                 string iecName = cdecl.IECFunctionName();
                 string objName;
                 IImplementationObject impl;
-                if (RemoveExistingPOU(projectHandle, _cmpObjectGuid, iecName, out objName, out impl))
+                if (RemoveExistingPOU(projectHandle, _cmpObjectGuid, cdecl.Function, out objName, out impl))
                 {
                     // Reusing the name of the removed object keeps the replacement under the name
                     // the user already had, even if IECFunctionName now yields a different one.
                     iecName = objName; // so that we use the same name & guid later
                 }
                 _funcNameIndex.Add(iecName);
+                _funcNames[cdecl.Function] = iecName;
                 // A null implementation is stored when nothing was removed;
                 // GetPreservedImplementation treats null as "nothing preserved".
                 _funcImpls[iecName] = impl;
@@ -518,7 +519,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
 
         internal string GetUniqueName(CFunctionDeclaration cfunc)
         {
-            return cfunc.IECFunctionName();
+            return _funcNames[cfunc.Function];
         }
 
         internal string GetUniqueName(CTypeInfo typeInfo)
@@ -534,7 +535,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
             string objName;
             IImplementationObject impl;
             // Types are matched by their C type name against the external name stored on existing
-            // objects, while functions are matched by their IEC name.
+            // objects, as functions are by their C function name.
             if (RemoveExistingPOU(APEnvironment.Engine.Projects.PrimaryProject.Handle, _cmpObjectGuid, typeInfo.TypeName, out objName, out impl))
             {
                 candidate = objName; // so that we use the same name & guid later
@@ -601,6 +602,8 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
             // removed POU return false.
             return _funcImpls.TryGetValue(uniqueName, out preservedImpl) && preservedImpl != null;
         }
+
+        LDictionary<string, string> _funcNames = new LDictionary<string, string>();
 
         LDictionary<string, string> _renamedTypeMapping = new LDictionary<string, string>(StringComparer.OrdinalIgnoreCase);
     }

@@ -62,11 +62,14 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
 					+ string.Concat(signatures.OfType<Signature>().Select(s => Prototype(s) + "\n")));
 		}
 
-		/// <summary>The component's interface header: guard, the SDK's common interface, one entry per signature.</summary>
+		/// <summary>The component's interface header: guard, the SDK's common interface and the additional includes, one entry per signature.</summary>
 		string ItfText(ISignature[] signatures)
 		{
 			var sb = new StringBuilder();
-			sb.Append($"/* {ProjectName}Itf.h: interface of the runtime component {ProjectName} */\n#ifndef {ProjectName}_ITF_H\n#define {ProjectName}_ITF_H\n\n#include \"CmpItf.h\"\n\n");
+			sb.Append($"/* {ProjectName}Itf.h: interface of the runtime component {ProjectName} */\n#ifndef {ProjectName}_ITF_H\n#define {ProjectName}_ITF_H\n\n#include \"CmpItf.h\"\n");
+			foreach (string include in AdditionalIncludes)
+				sb.Append($"#include \"{include.Replace('\\', '/')}\"\n");
+			sb.Append("\n");
 			foreach (ISignature sig in signatures)
 				sb.Append($"/* {sig.POUType} {sig.OrgName} */\n").Append(sig is Signature s ? Declarations(s) : "");
 			return sb.Append("\n#endif\n").ToString();

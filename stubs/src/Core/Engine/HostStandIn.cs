@@ -101,7 +101,7 @@ namespace PELTELOR.ElreVia.Core.Engine
 			{
 				Guid[] candidates = found == null
 					? ObjectManager.GetProjectStructure(Primary).GetNodes().Select(n => n.ObjectGuid).ToArray()
-					: found.SubObjectGuids;
+					: ((MetaObject)found).Children.ToArray();
 				found = candidates.Select(g => ObjectManager.GetObjectToRead(Primary, g)).FirstOrDefault(m => m.Name == name);
 				if (found == null)
 					return null;

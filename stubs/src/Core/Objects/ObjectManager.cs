@@ -82,7 +82,9 @@ namespace PELTELOR.ElreVia.Core.Objects
 		/// <summary>The parent in the project structure; unlike ParentObjectGuid it may be a folder (folders only structure the tree).</summary>
 		internal Guid NodeParentGuid;
 		public int ProjectHandle { get; internal set; }
-		public Guid[] SubObjectGuids => Children.ToArray();
+		internal ObjectManager Om;
+		/// <summary>Objects inside a folder count as sub-objects of the folder's parent too (a folder only structures the tree).</summary>
+		public Guid[] SubObjectGuids => Children.SelectMany(g => Om.Get(ProjectHandle, g).Object is IFolderObject ? new[] { g }.Concat(Om.Get(ProjectHandle, g).SubObjectGuids) : new[] { g }).ToArray();
 		public IObject Object { get; internal set; }
 		public bool IsToModify { get; internal set; }
 		public Type ObjectType => Object.GetType();
@@ -96,7 +98,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 			Props.Add(property);
 		}
 
-		static Guid? TypeGuidOf(object o) => o.GetType().GetCustomAttribute<TypeGuidAttribute>(false)?.Guid;
+		static Guid? TypeGuidOf(object o) => o.GetType().GetCustomAttribute<Core.Components.TypeGuidAttribute>(false)?.Guid;
 
 		internal MetaObject Copy(bool toModify)
 		{
@@ -137,7 +139,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 		{
 			MetaObject parent = Get(projectHandle, parentGuid);
 			Guid parentObjectGuid = parent != null && parent.Object is IFolderObject ? parent.ParentObjectGuid : parentGuid;
-			MetaObject mo = new MetaObject { Name = name, ObjectGuid = objectGuid, ParentObjectGuid = parentObjectGuid, NodeParentGuid = parentGuid, ProjectHandle = projectHandle, Object = obj };
+			MetaObject mo = new MetaObject { Name = name, ObjectGuid = objectGuid, ParentObjectGuid = parentObjectGuid, NodeParentGuid = parentGuid, ProjectHandle = projectHandle, Object = obj, Om = this };
 			obj.MetaObject = mo;
 			_projects[projectHandle][objectGuid] = mo;
 			if (parent != null)

@@ -21,12 +21,7 @@ namespace PELTELOR.ElreVia.Tests
 		static IMetaObject NewModule(string mainText = null)
 		{
 			IMetaObject app = TestHost.NewApplication();
-			string outDir = Path.GetDirectoryName(new Uri(typeof(HostStandIn).Assembly.CodeBase).LocalPath);
-			string path = Environment.GetEnvironmentVariable("PATH");
-			if (!path.StartsWith(Path.Combine(outDir, "Cmd")))
-				Environment.SetEnvironmentVariable("PATH", Path.Combine(outDir, "Cmd") + ":" + path);
-			BuildProperties.Instance().VisualStudioPath = Path.Combine(outDir, "VisualStudio");
-			BuildProperties.Instance().TemporaryBuildFolder = TestHost.TempDir("build");
+			TestHost.UseBuildStandIns();
 			string dir = ModuleCreationTests.SourceFolder();
 			if (mainText != null)
 				File.WriteAllText(Path.Combine(dir, "main.c"), mainText);

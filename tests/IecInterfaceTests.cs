@@ -26,7 +26,7 @@ namespace PELTELOR.ElreVia.Tests
 		static IMetaObject ModuleWith(string header)
 		{
 			TestHost.NewApplication();
-			BuildProperties.Instance().TemporaryBuildFolder = TestHost.TempDir("build");
+			TestHost.UseBuildStandIns();
 			string dir = TestHost.TempDir("itf");
 			File.WriteAllText(Path.Combine(dir, "util.h"), header);
 			return ModuleCreationTests.CreateModule(dir);

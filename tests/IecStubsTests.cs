@@ -22,11 +22,7 @@ namespace PELTELOR.ElreVia.Tests
 		static IMetaObject NewModule(params string[] pous)
 		{
 			IMetaObject app = TestHost.NewApplication();
-			string outDir = Path.GetDirectoryName(new Uri(typeof(HostStandIn).Assembly.CodeBase).LocalPath);
-			string path = Environment.GetEnvironmentVariable("PATH");
-			if (!path.StartsWith(Path.Combine(outDir, "Cmd")))
-				Environment.SetEnvironmentVariable("PATH", Path.Combine(outDir, "Cmd") + ":" + path);
-			BuildProperties.Instance().TemporaryBuildFolder = TestHost.TempDir("build");
+			TestHost.UseBuildStandIns();
 			ModuleCreationTests.CreateModule(ModuleCreationTests.SourceFolder());
 			for (int i = 0; i < pous.Length; i += 2)
 				Pou(pous[i], pous[i + 1]);

@@ -114,12 +114,7 @@ namespace PELTELOR.ElreVia.Tests
 		public void OpenInIDEWritesTheSolutionAndKeepsTheModuleLockedUntilTheIDECloses()
 		{
 			TestHost.NewApplication();
-			string outDir = Path.GetDirectoryName(new Uri(typeof(HostStandIn).Assembly.CodeBase).LocalPath);
-			if (!Environment.GetEnvironmentVariable("PATH").StartsWith(Path.Combine(outDir, "Cmd")))
-				Environment.SetEnvironmentVariable("PATH", Path.Combine(outDir, "Cmd") + ":" + Environment.GetEnvironmentVariable("PATH"));
-			BuildProperties.Instance().VisualStudioPath = Path.Combine(outDir, "VisualStudio");
-			string build = TestHost.TempDir("build");
-			BuildProperties.Instance().TemporaryBuildFolder = build;
+			string build = TestHost.UseBuildStandIns();
 			string dir = ModuleCreationTests.SourceFolder();
 			ModuleCreationTests.CreateModule(dir);
 			// An application already up to date opens as well.

@@ -24,6 +24,19 @@ namespace PELTELOR.ElreVia.Tests
 			return dir;
 		}
 
+		/// <summary>Points the builder at the stand-ins of cmd.exe and Visual Studio and at a new build folder, which it returns.</summary>
+		public static string UseBuildStandIns()
+		{
+			string outDir = Path.GetDirectoryName(new Uri(typeof(HostStandIn).Assembly.CodeBase).LocalPath);
+			string path = Environment.GetEnvironmentVariable("PATH");
+			if (!path.StartsWith(Path.Combine(outDir, "Cmd")))
+				Environment.SetEnvironmentVariable("PATH", Path.Combine(outDir, "Cmd") + ":" + path);
+			BuildProperties.Instance().VisualStudioPath = Path.Combine(outDir, "VisualStudio");
+			string build = TempDir("build");
+			BuildProperties.Instance().TemporaryBuildFolder = build;
+			return build;
+		}
+
 		/// <summary>A new primary project with a Windows-target device and an application below it.</summary>
 		public static IMetaObject NewApplication(string projectName = "Test.project")
 		{

@@ -150,14 +150,14 @@ namespace PELTELOR.ElreVia.Example
 		/// <summary>The host's add-object: the factory's wizard page in a dialog, then Create, add, ObjectCreated.</summary>
 		static void Add(string[] a)
 		{
-			IMetaObject parent = Need(a[1]);
+			IMetaObject parent = a[1].Length == 0 ? null : Need(a[1]);
 			IObjectFactory f = PlugIns<IObjectFactory>().FirstOrDefault(x => x.GetType().Name == a[2] || x.GetType().FullName == a[2]);
 			if (f == null)
 			{
 				Console.WriteLine("no factory " + a[2]);
 				return;
 			}
-			if (!f.AcceptsParentObject(parent.Object))
+			if (!f.AcceptsParentObject(parent?.Object))
 			{
 				Console.WriteLine(f.Name + " cannot be added under " + a[1]);
 				return;

@@ -93,10 +93,13 @@ namespace PELTELOR.ElreVia.Example
 					IStandardCommand cmd = PlugIns<IStandardCommand>().FirstOrDefault(c => c.BatchCommand != null && c.BatchCommand.SequenceEqual(a.Skip(1).Take(2)));
 					if (cmd == null)
 						Console.WriteLine("no command " + a[1] + " " + a[2]);
-					else if (!cmd.IsVisible(true))
-						Console.WriteLine(cmd.Name + ": not available here");
 					else
+					{
+						// The menu would hide it; a batch call still reaches the command.
+						if (!cmd.IsVisible(true))
+							Console.WriteLine(cmd.Name + ": not visible in the menu here");
 						cmd.ExecuteBatch(a.Skip(3).ToArray());
+					}
 					break;
 				case "compile":
 					Console.WriteLine("compile " + (HostStandIn.LanguageModelManager.Compile(Need(a[1]).ObjectGuid) ? "ok" : "failed"));

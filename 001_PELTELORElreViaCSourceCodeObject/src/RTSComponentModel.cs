@@ -53,6 +53,9 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
         }
     }
 
+    /// <summary>
+    /// A read-only row holding one name: a runtime component, or a function of its interface.
+    /// </summary>
     internal class RTSCmpNode : ITreeTableNode2
     {
         private string _name;

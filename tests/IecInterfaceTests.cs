@@ -21,7 +21,7 @@ namespace PELTELOR.ElreVia.Tests
 	{
 		const string Header = "typedef struct point { int x; unsigned char y; } point_t;\n"
 			+ "typedef enum { OFF = -1, RED = 1 } color_t;\n"
-			+ "int move(point_t *p, color_t c);\nint get__value(void);\n";
+			+ "int move(point_t *p, color_t c);\nint get__value(void);\nvoid *buf_alloc(unsigned int size);\nvoid buf_free(void *p);\n";
 
 		static IMetaObject ModuleWith(string header)
 		{
@@ -64,6 +64,8 @@ namespace PELTELOR.ElreVia.Tests
 				+ "VAR_INPUT\n\tp : POINTER TO point_t;\n\tc : color_t;\nEND_VAR\nVAR\nEND_VAR\n", Text("move"));
 			Assert.Equal("{attribute 'c_source_export' := 'point_t'}\nTYPE point_t :\nSTRUCT\n\tx : DINT;\n\ty : USINT;\nEND_STRUCT\nEND_TYPE\n", Text("point_t"));
 			Assert.Equal("{attribute 'c_source_export' := 'color_t'}\nTYPE color_t :\n(\tOFF := -1,\n\tRED := 1\n) DINT;\nEND_TYPE\n", Text("color_t"));
+			Assert.Contains("FUNCTION buf_alloc : POINTER TO BYTE\n", Text("buf_alloc"));
+			Assert.Contains("\tp : POINTER TO BYTE;\n", Text("buf_free"));
 			IMetaObject wrapper = HostStandIn.Find("Dev/App/Module/Interface/move");
 			var build = (BuildProperty)wrapper.GetProperty(CSourceCodeObject.APEnvironment.BuildPropertyTypeGuid);
 			Assert.True(build.External && build.LinkAlways);
@@ -83,7 +85,7 @@ namespace PELTELOR.ElreVia.Tests
 
 			// Matched by C name: the renamed wrapper keeps its name, "get__value" (IEC name "get_value") is not doubled.
 			IPSNode folder = HostStandIn.ObjectManager.GetProjectStructure(module.ProjectHandle).FindNode(HostStandIn.Find("Dev/App/Module/Interface").ObjectGuid, false);
-			Assert.Equal(new[] { "color_t", "get_value", "my_move", "point_t" }, folder.GetNodes().Select(n => n.GetName(false)).OrderBy(n => n));
+			Assert.Equal(new[] { "buf_alloc", "buf_free", "color_t", "get_value", "my_move", "point_t" }, folder.GetNodes().Select(n => n.GetName(false)).OrderBy(n => n));
 			pou = (IPOUObject)HostStandIn.Find("Dev/App/Module/Interface/my_move").Object;
 			Assert.Equal("move := 42;", ((STImplementationObject)pou.Implementation).TextDocument.Text);
 		}

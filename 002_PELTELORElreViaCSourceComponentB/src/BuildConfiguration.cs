@@ -35,6 +35,8 @@ namespace PELTELOR.ElreVia.CSourceComponentBuilder
       { TypeClassC.Float, TypeClass.Real },
       { TypeClassC.Double, TypeClass.LReal },
       { TypeClassC.LongDouble, TypeClass.LReal },
+      // Only reached as a pointee: void * becomes POINTER TO BYTE.
+      { TypeClassC.Void, TypeClass.Byte },
     };
 
     internal BuildConfiguration(IDeviceIdentification deviceId)

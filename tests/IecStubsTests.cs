@@ -16,7 +16,7 @@ namespace PELTELOR.ElreVia.Tests
 	public class IecStubsTests
 	{
 		const string Add2 = "FUNCTION Add2 : DINT\nVAR_INPUT\n\ta : DINT;\n\tb : DINT;\nEND_VAR\nVAR\nEND_VAR\n";
-		const string Scale = "(* scales *)\nFUNCTION Scale : LREAL\nVAR_INPUT\n\tx : LREAL;\n\tname : STRING(20);\nEND_VAR\nVAR_IN_OUT\n\tcount : UDINT;\nEND_VAR\n";
+		const string Scale = "(* scales *)\nFUNCTION Scale : LREAL\nVAR_INPUT\n\tx : LREAL;\n\tname : STRING(20);\n\ttStep : TIME;\nEND_VAR\nVAR_IN_OUT\n\tcount : UDINT;\nEND_VAR\n";
 
 		/// <summary>A module with main.c under Dev/App, the builder set to the stand-ins, and the given POUs below it.</summary>
 		static IMetaObject NewModule(params string[] pous)
@@ -59,7 +59,7 @@ namespace PELTELOR.ElreVia.Tests
 		[Fact]
 		public void TwoPousGetTheExternalNameAndTwoStubsTakingTheirParameterStructs()
 		{
-			NewModule("Add2", Add2, "Scale", Scale);
+			IMetaObject app = NewModule("Add2", Add2, "Scale", Scale);
 
 			Export("Add2", "Scale");
 
@@ -67,11 +67,12 @@ namespace PELTELOR.ElreVia.Tests
 			Assert.StartsWith("{attribute 'external_name' := 'scale_CExt'}\n(* scales *)", Text("Scale"));
 			string header = Text("Extensions/iec_external.h");
 			Assert.Contains("\tRTS_IEC_DINT b;\t/* VAR_INPUT */\n\tRTS_IEC_DINT Add2;\t/* VAR_OUTPUT */\n} add2_CExt_struct;", header);
-			Assert.Contains("\tRTS_IEC_STRING name[21];\t/* VAR_INPUT */\n\tRTS_IEC_UDINT *count;\t/* VAR_IN_OUT */", header);
+			Assert.Contains("\tRTS_IEC_STRING name[21];\t/* VAR_INPUT */\n\tRTS_IEC_TIME tStep;\t/* VAR_INPUT */\n\tRTS_IEC_UDINT *count;\t/* VAR_IN_OUT */", header);
 			Assert.Contains("void CDECL CDECL_EXT scale_CExt(scale_CExt_struct *p);", header);
 			string code = Text("Extensions/iec_external.c");
 			Assert.StartsWith("/** INCLUDE SECTION BEGIN **/\n#include \"CmpStd.h\"\n", code);
 			Assert.EndsWith("\nvoid CDECL CDECL_EXT add2_CExt(add2_CExt_struct *p)\n{\n\n}\nvoid CDECL CDECL_EXT scale_CExt(scale_CExt_struct *p)\n{\n\n}", code);
+			Assert.True(HostStandIn.LanguageModelManager.Compile(app.ObjectGuid));
 		}
 
 		[Fact]

@@ -26,5 +26,17 @@ typedef unsigned long long RTS_IEC_ULINT;
 typedef float RTS_IEC_REAL;
 typedef double RTS_IEC_LREAL;
 typedef char RTS_IEC_STRING;
+typedef unsigned short RTS_IEC_WSTRING;
+/* TIME, DATE, TIME_OF_DAY and DATE_AND_TIME are 32 bits; the L forms 64 bits. */
+typedef unsigned int RTS_IEC_TIME;
+typedef unsigned int RTS_IEC_DATE;
+typedef unsigned int RTS_IEC_TOD;
+typedef unsigned int RTS_IEC_TIME_OF_DAY;
+typedef unsigned int RTS_IEC_DT;
+typedef unsigned int RTS_IEC_DATE_AND_TIME;
+typedef unsigned long long RTS_IEC_LTIME;
+typedef unsigned long long RTS_IEC_LDATE;
+typedef unsigned long long RTS_IEC_LTOD;
+typedef unsigned long long RTS_IEC_LDT;
 
 #endif

@@ -86,7 +86,7 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
 
 		static string Prototype(Signature sig) => $"void CDECL CDECL_EXT {sig.ExternalName}({sig.ExternalName}_struct *p);";
 
-		/// <summary>A struct member for an IEC variable: elementary types as RTS_IEC_*, STRING(n) as char[n+1], arrays, pointers; VAR_IN_OUT by pointer.</summary>
+		/// <summary>A struct member for an IEC variable: elementary types as RTS_IEC_*, STRING(n) as char[n+1], WSTRING(n) as 16-bit char[n+1], arrays, pointers; VAR_IN_OUT by pointer.</summary>
 		static string Member(SignatureVariable v)
 		{
 			string type = v.Type, dims = "", stars = v.Block == "VAR_IN_OUT" ? "*" : "";
@@ -100,13 +100,13 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
 					dims += "[" + (r.Success ? long.Parse(r.Groups[2].Value) - long.Parse(r.Groups[1].Value) + 1 : 1) + "]";
 				}
 			}
-			Match str = Regex.Match(type, @"^STRING\s*(?:[\(\[]\s*(\d+)\s*[\)\]])?$", RegexOptions.IgnoreCase);
+			Match str = Regex.Match(type, @"^(W?)STRING\s*(?:[\(\[]\s*(\d+)\s*[\)\]])?$", RegexOptions.IgnoreCase);
 			if (str.Success)
 			{
-				dims += "[" + ((str.Groups[1].Success ? int.Parse(str.Groups[1].Value) : 80) + 1) + "]";
-				type = "RTS_IEC_STRING";
+				dims += "[" + ((str.Groups[2].Success ? int.Parse(str.Groups[2].Value) : 80) + 1) + "]";
+				type = "RTS_IEC_" + str.Groups[1].Value.ToUpperInvariant() + "STRING";
 			}
-			else if (Regex.IsMatch(type, "^(BOOL|BYTE|L?WORD|DWORD|U?[SDL]?INT|L?REAL)$", RegexOptions.IgnoreCase))
+			else if (Regex.IsMatch(type, "^(BOOL|BYTE|L?WORD|DWORD|U?[SDL]?INT|L?REAL|L?TIME|L?DATE|L?TOD|L?DT|TIME_OF_DAY|DATE_AND_TIME)$", RegexOptions.IgnoreCase))
 				type = "RTS_IEC_" + type.ToUpperInvariant();
 			return $"{type} {stars}{v.Name}{dims};";
 		}

@@ -126,15 +126,10 @@ namespace PELTELOR.ElreVia.SharpedClang
 				}
 			}
 			CTypeInfo info = new CTypeInfo { OriginalTypeName = original, TypeName = typedefName ?? original, UseTypedefName = typedefName != null };
-			if (type.kind == TypeVoid)
+			if (type.kind == TypeVoid || (type.kind >= TypeFirstBuiltin && type.kind <= TypeLastBuiltin))
 			{
 				// void is a builtin kind as well: the plug-in maps it as a scalar where it is a pointee (void *).
-				info.IsVoid = true;
-				info.IsScalar = true;
-				info.TypeName = Str(clang_getTypeKindSpelling(type.kind));
-			}
-			else if (type.kind >= TypeFirstBuiltin && type.kind <= TypeLastBuiltin)
-			{
+				info.IsVoid = type.kind == TypeVoid;
 				info.IsScalar = true;
 				info.TypeName = Str(clang_getTypeKindSpelling(type.kind));
 			}

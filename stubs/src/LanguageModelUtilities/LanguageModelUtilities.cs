@@ -106,7 +106,7 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
 				dims += "[" + ((str.Groups[2].Success ? int.Parse(str.Groups[2].Value) : 80) + 1) + "]";
 				type = "RTS_IEC_" + str.Groups[1].Value.ToUpperInvariant() + "STRING";
 			}
-			else if (Regex.IsMatch(type, "^(BOOL|BYTE|L?WORD|DWORD|U?[SDL]?INT|L?REAL|L?TIME|L?DATE|L?TOD|L?DT|TIME_OF_DAY|DATE_AND_TIME)$", RegexOptions.IgnoreCase))
+			else if (Regex.IsMatch(type, "^(" + Signature.ElementaryTypes + ")$", RegexOptions.IgnoreCase))
 				type = "RTS_IEC_" + type.ToUpperInvariant();
 			return $"{type} {stars}{v.Name}{dims};";
 		}

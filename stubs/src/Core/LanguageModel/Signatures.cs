@@ -52,6 +52,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 			"CONSTANT", "RETAIN", "PERSISTENT", "AT", "TYPE", "END_TYPE", "STRUCT", "END_STRUCT", "UNION", "END_UNION", "ARRAY", "POINTER", "REFERENCE"
 		};
 
+		/// <summary>The elementary IEC type names other than STRING and WSTRING, as a regex alternation.</summary>
+		internal const string ElementaryTypes = "BOOL|BYTE|L?WORD|DWORD|U?[SDL]?INT|L?REAL|L?TIME|L?DATE|L?TOD|L?DT|TIME_OF_DAY|DATE_AND_TIME";
+
 		const string Id = @"[A-Za-z_][A-Za-z0-9_]*";
 		const string TypeText = @"(?:(?:ARRAY\s*\[[^\]]*\]\s*OF|POINTER\s+TO|REFERENCE\s+TO)\s+)*" + Id + @"(?:\s*[\(\[]\s*\d+\s*[\)\]])?";
 		static readonly RegexOptions s_opt = RegexOptions.IgnoreCase | RegexOptions.CultureInvariant;
@@ -111,7 +114,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 		static bool KnownType(string type)
 		{
 			string name = Regex.Match(type, Id + @"(?=\s*[\(\[]?\s*\d*\s*[\)\]]?\s*$)").Value;
-			return !Keywords.Contains(name) || Regex.IsMatch(name, "^(BOOL|L?WORD|D?WORD|BYTE|U?[SDL]?INT|L?REAL|W?STRING|L?TIME|DATE|TOD|DT|TIME_OF_DAY|DATE_AND_TIME)$", s_opt);
+			return !Keywords.Contains(name) || Regex.IsMatch(name, "^(" + ElementaryTypes + "|W?STRING)$", s_opt);
 		}
 
 		Signature Fail(string code, int pos, string what)

@@ -93,10 +93,15 @@ namespace PELTELOR.ElreVia.Tests
 		[Fact]
 		public void AHeaderWithACErrorPutsTheDiagnosticOnTheHeaderIntoTheMessages()
 		{
-			Import(ModuleWith("int broken(unknown_t x);\n"), "util.h");
+			IMetaObject module = ModuleWith("int broken(unknown_t x);\n");
+			var other = new CSourceCodeObject.CSourceCodeObject();
+			other.ImportText("int other(missing_t y);\n");
+			HostStandIn.AddObject("Dev/App/Module/Sources", other, "other.h");
+			Import(module, "util.h", "other.h");
 
-			IMessage message = HostStandIn.MessageStorage.Messages.Single(m => m.Key == CComponentMessageCategory.Singleton).Value;
-			Assert.Equal("unknown type name 'unknown_t'", message.Text);
+			IMessage[] messages = HostStandIn.MessageStorage.Messages.Where(m => m.Key == CComponentMessageCategory.Singleton).Select(m => m.Value).ToArray();
+			Assert.Equal(new[] { "unknown type name 'unknown_t'", "unknown type name 'missing_t'" }, messages.Select(m => m.Text));
+			IMessage message = messages[0];
 			Assert.Equal(Severity.Error, message.Severity);
 			Assert.Equal(HostStandIn.Find("Dev/App/Module/Sources/util.h").ObjectGuid, message.ObjectGuid);
 			Assert.Equal(1, message.Position);

@@ -81,15 +81,17 @@ namespace PELTELOR.ElreVia.Tests
 			NewModule("Add2", Add2, "Scale", Scale);
 			Export("Add2", "Scale");
 			IMetaObject stubs = HostStandIn.ObjectManager.GetObjectToModify(HostStandIn.Find("Dev/App/Module/Extensions/iec_external.c"));
-			var source = (CSourceCodeObject.CSourceCodeObject)stubs.Object;
-			source.TextDocument.Text = source.Text.Replace("*p)\n{\n\n}", "*p)\n{\n\tp->Add2 = p->a + p->b;\n}");
+			// An empty include section, a line of the user's right under it, and a stub that the build's WIN32 define lets in.
+			((CSourceCodeObject.CSourceCodeObject)stubs.Object).TextDocument.Text = "/** INCLUDE SECTION BEGIN **/\n/** INCLUDE SECTION END **/\n/* mine */\n"
+				+ "void CDECL CDECL_EXT add2_CExt(add2_CExt_struct *p)\n{\n\tp->Add2 = p->a + p->b;\n}\n#ifdef WIN32\nvoid CDECL CDECL_EXT scale_CExt(scale_CExt_struct *p)\n{\n}\n#endif";
 			HostStandIn.ObjectManager.SetObject(stubs, true);
 			Pou("Count", "FUNCTION_BLOCK Count\nVAR_INPUT\n\ton : BOOL;\nEND_VAR\nVAR\n\tn : ARRAY[1..4] OF INT;\nEND_VAR\n");
 
 			Export("Add2", "Scale", "Count");
 
 			string code = Text("Extensions/iec_external.c");
-			Assert.Contains("add2_CExt(add2_CExt_struct *p)\n{\n\tp->Add2 = p->a + p->b;\n}", code);
+			Assert.StartsWith("/** INCLUDE SECTION BEGIN **/\n#include \"CmpStd.h\"\n", code);
+			Assert.Contains("#include \"iec_external.h\"\n/** INCLUDE SECTION END **/\n/* mine */\nvoid CDECL CDECL_EXT add2_CExt(add2_CExt_struct *p)\n{\n\tp->Add2 = p->a + p->b;\n}", code);
 			Assert.Single(Regex.Matches(code, "scale_CExt\\("));
 			Assert.EndsWith("\nvoid CDECL CDECL_EXT count_CExt(count_CExt_struct *p)\n{\n\n}", code);
 			Assert.Contains("\tRTS_IEC_INT n[4];\t/* VAR */\n} count_CExt_struct;", Text("Extensions/iec_external.h"));

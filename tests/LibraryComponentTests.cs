@@ -78,11 +78,11 @@ namespace PELTELOR.ElreVia.Tests
 			NewLibrary("LibC", null, ("0.5.0.0", "same.dll", ""));
 			NewLibrary("LibD", null, ("1.0.0.0", "other.dll", ""));
 			IMetaObject app = NewEmbeddedApplication();
-			int before = HostStandIn.MessageStorage.Messages.Count;
+			HostStandIn.MessageStorage.Messages.Clear();
 
 			HostStandIn.LanguageModelManager.Compile(app.ObjectGuid);
 
-			string[] errors = HostStandIn.MessageStorage.Messages.Skip(before).Where(m => m.Value is LibConflictMessage).Select(m => m.Value.Text).ToArray();
+			string[] errors = HostStandIn.MessageStorage.Messages.Where(m => m.Value is LibConflictMessage).Select(m => m.Value.Text).ToArray();
 			Assert.Equal(new[] {
 				string.Format(Strings.Err_LibsContainSameFilename, "LibA 1.0.0.0", "LibB 1.0.0.0"),
 				string.Format(Strings.Err_LibsContainSameFilename, "LibA 1.0.0.0", "LibC 1.0.0.0") }, errors);

@@ -183,7 +183,6 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
 
         private void OutputDiagnostics(IList<CDiagnostic> diagnostics, IMetaObjectStub mos)
         {
-            APEnvironment.MessageStorage.ClearMessages(CComponentMessageCategory.Singleton);
             int projectHandle = APEnvironment.Engine.Projects.PrimaryProject.Handle;
             foreach (CDiagnostic diag in diagnostics)
             {

@@ -170,8 +170,10 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
 
             // create a clang based c source code parser and add the parsed function prototypes from the current 'Export' source code to the lists
             Clang clang = new Clang();
-            // These include paths let clang resolve the headers that the include section names.
+            // The include paths and defines of the build let clang resolve the headers that the
+            // include section names and see the code as the build does.
             clang.IncludePaths = compBuilder.BuildConfigurator._IncludePaths;
+            clang.Defines = compBuilder.BuildConfigurator._Defines;
 
             LList<SharpedClang.CFunctionDeclaration> funcsCurrent = new LList<SharpedClang.CFunctionDeclaration>();
             LList<SharpedClang.CFunctionDeclaration> funcsNew = new LList<SharpedClang.CFunctionDeclaration>();
@@ -285,7 +287,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
                             // add the current including of the current modul/component to the content
                             case HeaderParserState.IncludeAddition:
                                 // The includes are written when the line after the start marker is
-                                // read, so they directly follow the marker.
+                                // read, so they directly follow the marker; that line may be the end marker.
                                 foreach (var stIncludeFile in IncludeFiles())
                                 {
                                     sb.AppendFormat("#include \"{0}\"\n", stIncludeFile);
@@ -294,22 +296,22 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
                                 // goto the next step -> find the end marker
                                 enumHeaderParserState = HeaderParserState.EndMarkSearch;
 
-                                break;
+                                goto case HeaderParserState.EndMarkSearch;
 
                             // search the last include marker line and add as well
                             case HeaderParserState.EndMarkSearch:
                                 // Lines before the end marker are not copied. Only the marker
-                                // itself is written, followed by an empty line.
+                                // itself is written.
                                 if (stLine == s_IncludeSectionEndMarker)
                                 {
                                     sb.AppendLine(s_IncludeSectionEndMarker);
-                                    sb.AppendLine();
                                     enumHeaderParserState = HeaderParserState.FinishFile;
                                 }
                                 break;
 
                             // add the remaining content to the source content and go into a final state
                             case HeaderParserState.FinishFile:
+                                sb.AppendLine(stLine);
                                 sb.Append(sr.ReadToEnd());
                                 bBreak = true;
                                 break;

@@ -50,6 +50,7 @@ namespace PELTELOR.ElreVia.Example
 					break;
 				try
 				{
+					HostStandIn.Engine.RunPosted();
 					Run(a);
 				}
 				catch (Exception e)
@@ -69,7 +70,7 @@ namespace PELTELOR.ElreVia.Example
 					Console.WriteLine("project " + HostStandIn.Engine.Projects.PrimaryProject.Path);
 					break;
 				case "device":
-					HostStandIn.AddDevice(a[1], int.Parse(a[2]), a[3], a[4]);
+					HostStandIn.AddDevice(a[1], int.Parse(a[2]), a[3], a[4], a.Length > 5 ? a[5] : "");
 					break;
 				case "app":
 					Need(a[1]);

@@ -17,14 +17,14 @@ namespace PELTELOR.ElreVia.Tests
 	{
 		static CSourceComponentObject Module() => (CSourceComponentObject)HostStandIn.Find("Dev/App/Module").Object;
 
-		/// <summary>A new application with a module of main.c, util.h and sub/extra.c; the builder set to the stand-ins.</summary>
-		static IMetaObject NewModule(string mainText = null)
+		/// <summary>A new application with a module of main.c, util.h and sub/extra.c (and file, if given); the builder set to the stand-ins.</summary>
+		static IMetaObject NewModule(string text = null, string file = "main.c")
 		{
 			IMetaObject app = TestHost.NewApplication();
 			TestHost.UseBuildStandIns();
 			string dir = ModuleCreationTests.SourceFolder();
-			if (mainText != null)
-				File.WriteAllText(Path.Combine(dir, "main.c"), mainText);
+			if (text != null)
+				File.WriteAllText(Path.Combine(dir, file), text);
 			ModuleCreationTests.CreateModule(dir);
 			HostStandIn.MessageStorage.Messages.Clear();
 			return app;
@@ -59,14 +59,34 @@ namespace PELTELOR.ElreVia.Tests
 		}
 
 		[Fact]
+		public void AnApplicationOfADeviceBelowAnotherIsBuiltForTheNearestDeviceAndCountedForItAlone()
+		{
+			IMetaObject app = NewModule();
+			HostStandIn.AddDevice("Dev64", 4096, "0000 0002", "3.5.17.0", "Dev");
+			IMetaObject app64 = HostStandIn.AddApplication("Dev/Dev64", "App64");
+			ModuleCreationTests.CreateModule(ModuleCreationTests.SourceFolder(), "Dev/Dev64/App64");
+
+			Assert.True(HostStandIn.LanguageModelManager.Compile(app.ObjectGuid));
+			Assert.True(HostStandIn.LanguageModelManager.Compile(app64.ObjectGuid));
+
+			Assert.Contains(HostStandIn.MessageStorage.Messages, m => m.Value.Text.EndsWith("Configuration: Release x64 ------"));
+			var provider = new CCodeIntegrationLicensedSoftwareMetricProvider();
+			provider.Initialize(app.ProjectHandle, HostStandIn.Find("Dev/Dev64").ObjectGuid);
+			Assert.Equal(1UL, provider.Size);
+			provider.Initialize(app.ProjectHandle, HostStandIn.Find("Dev").ObjectGuid);
+			Assert.Equal(1UL, provider.Size);
+		}
+
+		[Fact]
 		public void ASyntaxErrorFailsTheBuildWithTheCompilersMessageAndLeavesTheModuleUncompiled()
 		{
-			Guid app = NewModule("int main_entry(void) { return 1 }\n").ObjectGuid;
+			// An upper-case extension is a C source as well.
+			Guid app = NewModule("int broken(void) { return 1 }\n", "Broken.C").ObjectGuid;
 
 			Assert.False(HostStandIn.LanguageModelManager.Compile(app));
 
 			Assert.False(Module().Compiled);
-			Assert.Contains(Messages(Severity.Error), m => m.Contains("main.c:1:") && m.Contains("error:"));
+			Assert.Contains(Messages(Severity.Error), m => m.Contains("Broken.C:1:") && m.Contains("error:"));
 			Assert.Contains(string.Format(CSourceCodeObject.Resources.Strings.CComponentDidNotCompileSuccessfully, "Module"), Messages(Severity.Error));
 			Assert.Empty(new CSourceComponentManager().GetDynamicModules(app));
 		}
@@ -74,7 +94,7 @@ namespace PELTELOR.ElreVia.Tests
 		[Fact]
 		public void AChangedSourceMakesTheModuleStaleAndRenamingTheApplicationCleansIt()
 		{
-			TestHost.NewApplication();
+			IMetaObject app = TestHost.NewApplication();
 			ModuleCreationTests.CreateModule(ModuleCreationTests.SourceFolder());
 			Module().SetCompiled(new byte[] { 1, 2 }, "App_CIM_Module.dll", "CmpCCodeModule");
 			Assert.False(Module().NeedsRebuild());
@@ -82,11 +102,15 @@ namespace PELTELOR.ElreVia.Tests
 			((CSourceCodeObject.CSourceCodeObject)HostStandIn.Find("Dev/App/Module/Sources/main.c").Object).ImportText("int main_entry(void) { return 2; }\n");
 			Assert.True(Module().NeedsRebuild());
 
-			IMetaObject app = HostStandIn.Find("Dev/App");
 			HostStandIn.ObjectManager.RenameObject(app.ProjectHandle, app.ObjectGuid, "App2");
 			var renamed = (CSourceComponentObject)HostStandIn.Find("Dev/App2/Module").Object;
 			Assert.False(renamed.Compiled);
 			Assert.Empty(renamed.GetDynamicObject());
+
+			// The module file is named after the module, so a renamed module is built again.
+			renamed.SetCompiled(new byte[] { 1, 2 }, "App2_CIM_Module.dll", "CmpCCodeModule");
+			HostStandIn.ObjectManager.RenameObject(app.ProjectHandle, HostStandIn.Find("Dev/App2/Module").ObjectGuid, "Drive");
+			Assert.False(((CSourceComponentObject)HostStandIn.Find("Dev/App2/Drive").Object).Compiled);
 		}
 
 		[Fact]

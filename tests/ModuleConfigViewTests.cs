@@ -56,7 +56,9 @@ namespace PELTELOR.ElreVia.Tests
 			using (Form form = new Form())
 			{
 				CComponentConfigDialog view = Open(mo, form);
+				TypeIntoBlankRow(Table(view, "_ttvIncludePaths"), "/cleared");
 				TypeIntoBlankRow(Table(view, "_ttvIncludePaths"), "/inc");
+				Table(view, "_ttvIncludePaths").Model.Sentinel.GetChild(0).SetValue(0, "");
 				TypeIntoBlankRow(Table(view, "_ttvLibPaths"), "/lib");
 				TypeIntoBlankRow(Table(view, "_ttvLibraries"), "m.lib");
 				TypeIntoBlankRow(Table(view, "_ttvDefines"), "N", "1");
@@ -66,7 +68,7 @@ namespace PELTELOR.ElreVia.Tests
 				view.Save(true);
 			}
 			CSourceComponentObject m = Module(mo);
-			Assert.Equal(new[] { "/inc" }, m.IncludePaths);
+			Assert.Equal(new[] { "", "/inc" }, m.IncludePaths);
 			Assert.Equal(new[] { "/lib" }, m.LibraryPaths);
 			Assert.Equal(new[] { "m.lib" }, m.LibraryNames);
 			Assert.Equal("1", m.Defines["N"]);
@@ -77,6 +79,8 @@ namespace PELTELOR.ElreVia.Tests
 				CComponentConfigDialog view = Open(mo, form);
 				// A configured component is no longer offered.
 				Assert.DoesNotContain("CmpLog", Rows(Table(view, "_ttvCmpList")));
+				// A cleared path is no row of its own.
+				Assert.Equal(new[] { "/inc", "" }, Rows(Table(view, "_ttvIncludePaths")));
 				SelectRow(Table(view, "_ttvIncludePaths"), "/inc");
 				Field<Button>(view, "_btnRemove").PerformClick();
 				Field<TabControl>(view, "tabControl1").SelectedIndex = 1;
@@ -174,6 +178,8 @@ namespace PELTELOR.ElreVia.Tests
 				properties.VisualStudioPath = express;
 				Assert.Equal("WDExpress.exe", properties.IDEExecutableName);
 				Assert.True(properties.AreSettingsValid());
+				properties.VisualStudioPath = VisualStudioFolder("other.exe", true);
+				Assert.False(properties.AreSettingsValid());
 			}
 			finally
 			{

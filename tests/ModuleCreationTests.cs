@@ -17,11 +17,11 @@ namespace PELTELOR.ElreVia.Tests
 			return mo;
 		}
 
-		internal static IMetaObject CreateModule(string folder)
+		internal static IMetaObject CreateModule(string folder, string application = "Dev/App")
 		{
 			var factory = new CComponentObjectFactory();
 			((CComponentWizardDialog)factory.WizardPage).SelectedProjectPath = folder;
-			return AddThroughFactory(factory, "Dev/App", "Module");
+			return AddThroughFactory(factory, application, "Module");
 		}
 
 		internal static string SourceFolder()

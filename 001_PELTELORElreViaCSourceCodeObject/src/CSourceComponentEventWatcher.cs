@@ -237,7 +237,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
 
         /// <summary>
         /// Renaming an application that contains C components cleans all of that application's
-        /// dynamic modules. Renames of any other object type are ignored.
+        /// dynamic modules. A renamed C code module resets itself in HandleRenamed.
         /// </summary>
         private static void OnObjectRenamed(object sender, ObjectRenamedEventArgs e)
         {

@@ -297,6 +297,8 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
 
 		public void HandleRenamed()
 		{
+			// The module file is named after the module, so it is built again under the new name.
+			ResetCompiled();
 		}
 
 		public Guid Namespace

@@ -38,8 +38,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
         }
         
         /// <summary>
-        /// Unlike libraries, empty and null paths are kept, so an empty entry in the list becomes a
-        /// blank row before the final one.
+        /// As for libraries, empty and null paths are skipped.
         /// </summary>
         internal void AddPaths(IList<string> paths)
         {
@@ -47,9 +46,12 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
             PathNode lastNode =  null;
             foreach (string path in paths)
             {
+                if (!string.IsNullOrEmpty(path))
+                {
                     lastNode = new PathNode(this, path);
                     UnderlyingModel.AddRootNode(lastNode);
                     this.RaiseChanged(new TreeTableModelEventArgs(null, -1, lastNode));
+                }
             }
             AddEmptyNode();
         }

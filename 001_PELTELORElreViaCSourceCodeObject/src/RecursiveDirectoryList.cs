@@ -92,9 +92,8 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
                 crcSum.CRC32Update(content);
                 // IMPORTANT: Add filename to checksum generation
                 crcSum.CRC32Update(Encoding.ASCII.GetBytes(fileInfo.RelativeFilePath));
-                // Unlike the RecursiveList filter, this extension match is case sensitive, so ".H"
-                // files do not count toward the header sum.
-                if (Array.IndexOf(extensions, fileInfo.Info.Extension) > -1)
+                // As in the RecursiveList filter, upper and lower case extensions count.
+                if (extensions.Contains(fileInfo.Info.Extension, StringComparer.OrdinalIgnoreCase))
                 {
                     headerCrcSum.CRC32Update(content);
                     headerCrcSum.CRC32Update(Encoding.ASCII.GetBytes(fileInfo.RelativeFilePath));

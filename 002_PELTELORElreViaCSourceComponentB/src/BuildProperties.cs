@@ -85,7 +85,7 @@ namespace PELTELOR.ElreVia.CSourceComponentBuilder
 
         /// <summary>
         /// The executables are checked in the order devenv.exe, VCExpress.exe, WDExpress.exe, and
-        /// the first one found wins. If none exists, the stored name is left as it was.
+        /// the first one found wins. If none exists, the stored name is emptied.
         /// </summary>
         internal void DetectAndSetExecutableName()
         {
@@ -108,7 +108,10 @@ namespace PELTELOR.ElreVia.CSourceComponentBuilder
             if (AuthFile.Exists(Path.Combine(evsIdePath, "WDExpress.exe")))
             {
                 this.IDEExecutableName = "WDExpress.exe";
+                return;
             }
+
+            this.IDEExecutableName = string.Empty;
         }
 
 

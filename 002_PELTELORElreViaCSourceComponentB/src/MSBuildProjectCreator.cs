@@ -261,7 +261,7 @@ namespace PELTELOR.ElreVia.CSourceComponentBuilder
             {
                 projSetting.AppendFormat("{0};", item);
             }
-            // Every library is followed by a semicolon, e.g. a.lib;b.lib;.
+            projSetting.Append("%(AdditionalDependencies)");
             XElement additionalDependencies = new XElement(_defaultNamespace + "AdditionalDependencies", projSetting.ToString());
             linkerTool.Add(additionalDependencies);
 

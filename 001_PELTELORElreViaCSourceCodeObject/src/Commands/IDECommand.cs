@@ -212,8 +212,8 @@ namespace PELTELOR.ElreVia.CSourceCodeObject.Commands
 			try
 			{
 				APEnvironment.Engine.InvokeInPrimaryThread(new SourceUpdateDelegate(ProjectSourceHandlerCommon.CheckProjectSourcesAfterIDEClosed),
-                new object[] { node, workFolder.Location, cmpBuilder.GeneratedFilenames() }, false);
-				// The folder is deleted after the source check has been requested; the unlock runs
+                new object[] { node, workFolder.Location, cmpBuilder.GeneratedFilenames() }, true);
+				// The folder is deleted after the source check has run; the unlock runs
 				// even if deletion throws.
 				workFolder.Delete();
 			}

@@ -62,8 +62,8 @@ namespace PELTELOR.ElreVia.CSourceCodeObject.ComponentBuilding
 		private void ReadDeviceOptions()
 		{
 			IMetaObjectStub parent = APEnvironment.ObjectMgr.GetMetaObjectStub(_nProjectHandle, _applicationGuid);
-			// The loop keeps climbing after a match, so each device found overwrites the last and
-			// the device nearest the root wins. The application object itself is never checked.
+			// The walk stops at the first device, so the device nearest the application wins. The
+			// application object itself is never checked.
 			while (parent.ParentObjectGuid != Guid.Empty)
 			{
 				parent = APEnvironment.ObjectMgr.GetMetaObjectStub(_nProjectHandle, parent.ParentObjectGuid);
@@ -72,8 +72,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject.ComponentBuilding
 					IDeviceObject deviceObject = (IDeviceObject)APEnvironment.ObjectMgr.GetObjectToRead(parent.ProjectHandle, parent.ObjectGuid).Object;
 					if (deviceObject is IDeviceObject4)
 					{
-						// Devices that are not IDeviceObject4 leave the simulation flag at its
-						// prior value, false unless an outer device set it.
+						// Devices that are not IDeviceObject4 leave the simulation flag false.
 						_bSimulationMode = ((IDeviceObject4)deviceObject).SimulationMode;
 					}
 					if (deviceObject is IDeviceObject5 ido)
@@ -84,9 +83,10 @@ namespace PELTELOR.ElreVia.CSourceCodeObject.ComponentBuilding
 					{
 						_devid = deviceObject.DeviceIdentification;
 					}
+					break;
 				}
 			}
-			// Set only after a full walk, so a throwing lookup is retried on the next access. With
+			// Set only after the walk, so a throwing lookup is retried on the next access. With
 			// no device ancestor, the identification stays null.
 			_deviceOptionsRead = true;
 		}

@@ -95,8 +95,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject.ComponentBuilding {
 		/// </summary>
 		/// <returns></returns>
 		internal IList<String> GetListOfSourceFiles() {
-			// Only .c and .cpp names are listed here; the comparison is case sensitive, so ".C" is
-			// not matched.
+			// Only .c and .cpp names are listed here, in upper or lower case.
 			return _sourceFiles.
 				Where(node => IsImplementationFile(node.GetName(false))).
 				Select(node => GetFilePath(node)).ToLList();
@@ -140,8 +139,8 @@ namespace PELTELOR.ElreVia.CSourceCodeObject.ComponentBuilding {
 		#region static methods for operation related to path string and files
 
 		internal static Boolean IsImplementationFile(String name) {
-			FileInfo info = new FileInfo(name);
-			if (info.Extension == ".c" || info.Extension == ".cpp") return true;
+			string extension = new FileInfo(name).Extension.ToLowerInvariant();
+			if (extension == ".c" || extension == ".cpp") return true;
 			return false;
 		}
 
@@ -151,7 +150,8 @@ namespace PELTELOR.ElreVia.CSourceCodeObject.ComponentBuilding {
 		/// </summary>
 		internal static Boolean IsHeaderFile(String name, Boolean bIncludeIecExternalHeader) {
 			FileInfo info = new FileInfo(name);
-			if (info.Extension == ".h" || info.Extension == ".hpp")
+			string extension = info.Extension.ToLowerInvariant();
+			if (extension == ".h" || extension == ".hpp")
 				if (bIncludeIecExternalHeader || info.Name != IECDeclarationsToCStubs.s_IecStubsHeaderObjName)
 					return true;
 			return false;

@@ -30,11 +30,11 @@ namespace PELTELOR.ElreVia.CSourceCodeObject.LicensedSoftwareMetrics
         public bool Available => true;
 
         /// <summary>
-        /// The total covers every stored application, not only those of this device; null sizes
+        /// The total covers the applications of this device; null sizes
         /// count as zero.
         /// </summary>
         public ulong Size =>
-            (from metric in CCodeIntegrationLicensedSoftwareMetricStorage.Instance.AllMetricsByAppGuid.Values
+            (from metric in Metrics
                 where metric.Size.HasValue
                 select metric.Size.Value).Aggregate(0UL, (total, next) => total + next);
 

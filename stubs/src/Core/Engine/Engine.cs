@@ -11,6 +11,7 @@ namespace PELTELOR.ElreVia.Core.Engine
 	public class Engine : IEngine, IProjectManager, IResourceManager
 	{
 		readonly List<IProject> _projects = new List<IProject>();
+		readonly System.Collections.Concurrent.ConcurrentQueue<Action> _posted = new System.Collections.Concurrent.ConcurrentQueue<Action>();
 
 		public IProjectManager Projects => this;
 		public IResourceManager ResourceManager => this;
@@ -34,13 +35,26 @@ namespace PELTELOR.ElreVia.Core.Engine
 
 		public IProgressCallback StartLengthyOperation() => new ProgressCallback();
 
-		/// <summary>Runs the call at once on the calling thread (the console host has no message loop to post to), then lets
-		/// that thread handle the messages of the windows the call closed.</summary>
+		/// <summary>With wait, runs the call at once on the calling thread (the console host has no message loop to post to), then
+		/// lets that thread handle the messages of the windows the call closed. Without wait, the call is only posted: it runs
+		/// when the host next runs its posted calls (RunPosted).</summary>
 		public object InvokeInPrimaryThread(Delegate method, object[] args, bool wait)
 		{
+			if (!wait)
+			{
+				_posted.Enqueue(() => method.DynamicInvoke(args));
+				return null;
+			}
 			object result = method.DynamicInvoke(args);
 			System.Windows.Forms.Application.DoEvents();
 			return result;
+		}
+
+		/// <summary>Host side: runs the calls posted without wait, as the host's message loop does once it is free.</summary>
+		public void RunPosted()
+		{
+			while (_posted.TryDequeue(out Action call))
+				call();
 		}
 
 		class ProgressCallback : IProgressCallback2

@@ -79,9 +79,9 @@ namespace PELTELOR.ElreVia.Core.Engine
 
 		static int Primary => Engine.Projects.PrimaryProject.Handle;
 
-		/// <summary>A device at the root of the primary project.</summary>
-		public static IMetaObject AddDevice(string name, int type, string id, string version) =>
-			AddObject("", new PlainDeviceObject(new DeviceIdentification(type, id, version)), name);
+		/// <summary>A device below the object at parentPath, at the root of the primary project if it is empty.</summary>
+		public static IMetaObject AddDevice(string name, int type, string id, string version, string parentPath = "") =>
+			AddObject(parentPath, new PlainDeviceObject(new DeviceIdentification(type, id, version)), name);
 
 		/// <summary>An application under the object at parentPath.</summary>
 		public static IMetaObject AddApplication(string parentPath, string name) => AddObject(parentPath, new PlainApplicationObject(), name);

@@ -32,11 +32,12 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
 		}
 
 		/// <summary>
-		/// Appends rows without clearing the existing ones. Changed is raised for each row, so the
+		/// Replaces the existing rows. Changed is raised for each row, so the
 		/// dialog suppresses write-back while loading.
 		/// </summary>
 		internal void AddMappings(LDictionary<IDeviceIdentification, StoredDynamicObject> mappings)
 		{
+			base.UnderlyingModel.ClearRootNodes();
 			DeviceNode node = null;
 			foreach (var kv in mappings)
 			{

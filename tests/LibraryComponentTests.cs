@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Engine;
 using PELTELOR.ElreVia.Core.Objects;
@@ -58,6 +60,13 @@ namespace PELTELOR.ElreVia.Tests
 		{
 			TestHost.NewApplication();
 			NewLibrary("Motors", "Drivers", ("0.9.0.0", "m09.o", "CmpMotor"), ("1.0.0.0", "m10.o", "CmpMotor"), ("1.1.0.0", "m11.o", "CmpMotor"));
+			// The module's view shows the stored mapping anew on each reload.
+			IMetaObject libMod = HostStandIn.Find("Drivers/LibMod");
+			var view = (CLibraryComponentConfigDialog)new CLibraryComponentConfigViewFactory().Create();
+			view.SetObject(libMod.ProjectHandle, libMod.ObjectGuid);
+			view.Reload();
+			view.Reload();
+			Assert.Equal(3, ((TreeTableView)view.GetType().GetField("_ttvObjectFiles", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view)).Model.Sentinel.ChildCount);
 			((PlainProjectInfoObject)HostStandIn.Find("Project Information").Object).Values["Company"] = "Acme";
 			IMetaObject app = NewEmbeddedApplication();
 

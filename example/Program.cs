@@ -70,7 +70,7 @@ namespace PELTELOR.ElreVia.Example
 					Console.WriteLine("project " + HostStandIn.Engine.Projects.PrimaryProject.Path);
 					break;
 				case "device":
-					HostStandIn.AddDevice(a[1], int.Parse(a[2]), a[3], a[4], a.Length > 5 ? a[5] : "");
+					HostStandIn.AddDevice(a[1], int.Parse(a[2]), a[3], a[4], a.ElementAtOrDefault(5) ?? "");
 					break;
 				case "app":
 					Need(a[1]);

@@ -82,7 +82,6 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
             headerChecksum = 0;
             CRCSum crcSum = new CRCSum();
             CRCSum headerCrcSum = new CRCSum();
-            string[] extensions = { ".h", ".hpp" };
             foreach (ProjectFileInfo fileInfo in files)
             {
                 string contentString = AuthFile.ReadAllText(fileInfo.Info.FullName, Encoding.UTF8); //BOM at beginning is removed - only utf-8 without BOM allowed for source files
@@ -92,8 +91,8 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
                 crcSum.CRC32Update(content);
                 // IMPORTANT: Add filename to checksum generation
                 crcSum.CRC32Update(Encoding.ASCII.GetBytes(fileInfo.RelativeFilePath));
-                // As in the RecursiveList filter, upper and lower case extensions count.
-                if (extensions.Contains(fileInfo.Info.Extension, StringComparer.OrdinalIgnoreCase))
+                // A header is told as the build tells it, in upper or lower case.
+                if (ComponentBuilding.SourceFileCollector.IsHeaderFile(fileInfo.Info.Name, true))
                 {
                     headerCrcSum.CRC32Update(content);
                     headerCrcSum.CRC32Update(Encoding.ASCII.GetBytes(fileInfo.RelativeFilePath));

@@ -69,7 +69,7 @@ namespace PELTELOR.ElreVia.CSourceComponentBuilder
             // Editier-Text-Feld. Hier führt der Pfad als Option-Text zur Initialisierung
             // zu einer Ausnahme. 
 
-            FolderBrowserDialog dialog = new FolderBrowserDialog();
+            using FolderBrowserDialog dialog = new FolderBrowserDialog();
             dialog.Description = Strings.VSBrowseDialogDescription;
             // The main frame is the owner, so the folder dialog stays modal over the application.
             if(dialog.ShowDialog((IWin32Window)APEnvironment.FrameForm) == DialogResult.OK)

@@ -66,8 +66,8 @@ namespace PELTELOR.ElreVia.CSourceComponentBuilder
       foreach (bool express in new bool[2] { false, true })
       {
         // The first pass reads the full Visual Studio keys, the second the Express keys.
-        RegistryKey baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
-        RegistryKey parentKey = baseKey.OpenSubKey(string.Format("{0}", express ? vsExpressPath : vsPath));
+        using RegistryKey baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
+        using RegistryKey parentKey = baseKey.OpenSubKey(string.Format("{0}", express ? vsExpressPath : vsPath));
 
         if (parentKey != null)
         {
@@ -79,7 +79,7 @@ namespace PELTELOR.ElreVia.CSourceComponentBuilder
             if (Regex.IsMatch(versionKeyName, @"[0-9]+\.[0-9]+", RegexOptions.IgnoreCase))
             {
               // Open registry subkey
-              RegistryKey versionKey = baseKey.OpenSubKey(string.Format(@"{0}\{1}", express ? vsExpressPath : vsPath, versionKeyName));
+              using RegistryKey versionKey = baseKey.OpenSubKey(string.Format(@"{0}\{1}", express ? vsExpressPath : vsPath, versionKeyName));
               if (versionKey != null)
               {
                 // Read InstallDir variable

@@ -16,8 +16,8 @@ namespace PELTELOR.ElreVia.CSourceComponentBuilder
       string sdkCurrentInstallFolder = string.Empty;
       string sdkKey = @"SOFTWARE\Microsoft\Microsoft SDKs\Windows";
 
-      RegistryKey baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
-      RegistryKey version = baseKey.OpenSubKey(sdkKey);
+      using RegistryKey baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
+      using RegistryKey version = baseKey.OpenSubKey(sdkKey);
 
       // Nehme die letzte (aktuelle) 
       if (version != null)

@@ -66,6 +66,10 @@ namespace PELTELOR.ElreVia.Tests
 			view.SetObject(libMod.ProjectHandle, libMod.ObjectGuid);
 			view.Reload();
 			view.Reload();
+			// The view prints after a save as well.
+			view.GetObjectToModify();
+			view.Save(true);
+			Assert.NotNull(view.CreatePrintPainter(0, 0));
 			Assert.Equal(3, ((TreeTableView)view.GetType().GetField("_ttvObjectFiles", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view)).Model.Sentinel.ChildCount);
 			((PlainProjectInfoObject)HostStandIn.Find("Project Information").Object).Values["Company"] = "Acme";
 			IMetaObject app = NewEmbeddedApplication();

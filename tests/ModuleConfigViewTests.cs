@@ -66,6 +66,8 @@ namespace PELTELOR.ElreVia.Tests
 				SelectRow(Table(view, "_ttvCmpList"), "CmpLog");
 				Field<Button>(view, "_addRtsCmp").PerformClick();
 				view.Save(true);
+				// The view prints after a save as well.
+				Assert.NotNull(view.CreatePrintPainter(0, 0));
 			}
 			CSourceComponentObject m = Module(mo);
 			Assert.Equal(new[] { "", "/inc" }, m.IncludePaths);

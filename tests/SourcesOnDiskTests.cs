@@ -50,6 +50,22 @@ namespace PELTELOR.ElreVia.Tests
 			foreach (string file in new[] { "main.c", "util.h", Path.Combine("sub", "extra.c") })
 				Assert.Equal(File.ReadAllText(Path.Combine(dir, file)), File.ReadAllText(Path.Combine(exported, file)));
 			Assert.Equal(3, Directory.GetFiles(exported, "*", SearchOption.AllDirectories).Length);
+
+			// An export that cannot write says so.
+			string notAFolder = Path.Combine(target, "file");
+			File.WriteAllText(notAFolder, "");
+			TextWriter console = Console.Out;
+			StringWriter output = new StringWriter();
+			Console.SetOut(output);
+			try
+			{
+				new ExportProjectCommand().ExecuteBatch(new[] { "--path", notAFolder });
+			}
+			finally
+			{
+				Console.SetOut(console);
+			}
+			Assert.StartsWith("Error: ", output.ToString());
 		}
 
 		[Fact]

@@ -568,7 +568,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
         {
             // The printout is built from the settings stored on the object, not from the view
             // models. The position and length are not used.
-            return new SourceComponentConfigPrintPainter((CSourceComponentObject)this._metaObject.Object, this.Control.Font);
+            return new SourceComponentConfigPrintPainter((CSourceComponentObject)this.GetObjectToRead().Object, this.Control.Font);
         }
 
         #region Component Designer Code

@@ -37,7 +37,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
 
 		private void _btnBrowse_Click(object sender, EventArgs e)
 		{
-			FolderBrowserDialog dlg = new FolderBrowserDialog();
+			using FolderBrowserDialog dlg = new FolderBrowserDialog();
 			dlg.Description = Strings.ProjectBrowseDialogDescription;
 
 			if (dlg.ShowDialog(APEnvironment.FrameForm) == DialogResult.OK)

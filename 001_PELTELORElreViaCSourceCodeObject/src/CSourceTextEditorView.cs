@@ -105,7 +105,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
             PositionHelper.SplitPosition(nPosition, out lLinePosition, out shLineColumn);
             var textDocument = GetTextDocument(false);
             bool skipSelectWord = (lLinePosition == 0);
-            int line = (int)lLinePosition - 1;
+            int line = Math.Max((int)lLinePosition - 1, 0);
             short col = shLineColumn;
             try
             {

@@ -170,7 +170,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
         private IList<CFunctionDeclaration> ChooseFunctions()
         {
             LList<CFunctionDeclaration> functionsToExport = new LList<CFunctionDeclaration>();
-            FunctionImportChoice dlg = new FunctionImportChoice();
+            using FunctionImportChoice dlg = new FunctionImportChoice();
             dlg.Initialize(_model);
             if (dlg.ShowDialog() == DialogResult.OK)
             {
@@ -414,9 +414,9 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
         {
             if (typeInfo.IsArray)
             {
-                // C arrays are zero-based, so a size of 10 becomes ARRAY[0..9]. A size of 0 would
-                // give ARRAY[0..-1].
-                result.AppendFormat("ARRAY[0..{0}] OF ", typeInfo.ArraySize - 1);
+                // C arrays are zero-based, so a size of 10 becomes ARRAY[0..9]. A size of 0 (a
+                // flexible array member) gives ARRAY[0..0], as IEC has no empty array.
+                result.AppendFormat("ARRAY[0..{0}] OF ", Math.Max(typeInfo.ArraySize - 1, 0));
                 ConvertComplexTypeToIEC(result, typeInfo.TypeInfo);
                 return;
             }

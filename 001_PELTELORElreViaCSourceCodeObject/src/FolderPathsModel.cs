@@ -175,7 +175,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
             {
                 // Filling in the blank row triggers a new blank row so one is always available for
                 // the next entry.
-                if (string.IsNullOrEmpty(_path) && !_path.Equals((string)value))
+                if (string.IsNullOrEmpty(_path) && !string.Equals(_path, (string)value))
                 {
                     modelEmptyChanged = true;
                 }

@@ -81,7 +81,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
                 if (updateInfo.ProjectChanged)
                 {
                     SourceUpdateModel model = new SourceUpdateModel();
-                    UpdateSourcesDialog updateSourcesDialog = new UpdateSourcesDialog();
+                    using UpdateSourcesDialog updateSourcesDialog = new UpdateSourcesDialog();
                     // The control is set up before the model receives the change lists; the last
                     // argument switches auto update off for this manual path.
                     updateSourcesDialog.updateSourcesControl.Init(model, updateInfo.HeadersChanged, false);
@@ -94,10 +94,10 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
                         // Reads through the stored meta object first so the folder structure is
                         // restored before the object is taken for modification.
                         mo = _cObj.MetaObject;
-                        ComponentObjectUtilities.CheckAndRestoreFolderStructure(APEnvironment.ObjectMgr.GetObjectToRead(mo.ProjectHandle, mo.ObjectGuid));
-                        mo = APEnvironment.ObjectMgr.GetObjectToModify(mo);
                         try
                         {
+                            ComponentObjectUtilities.CheckAndRestoreFolderStructure(APEnvironment.ObjectMgr.GetObjectToRead(mo.ProjectHandle, mo.ObjectGuid));
+                            mo = APEnvironment.ObjectMgr.GetObjectToModify(mo);
                             cObj = (CSourceComponentObject)mo.Object;
 
                             // Source nodes are removed before import so that files deleted on disk
@@ -113,9 +113,10 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
                         }
                         finally 
                         {
-                            // Runs even when the import throws, so the object is always stored
-                            // back and the compound action is always closed.
-                            APEnvironment.ObjectMgr.SetObject(mo, true, null);
+                            // Runs even when the restore or the import throws, so the object taken
+                            // for modification is stored back and the compound action is always closed.
+                            if (mo.IsToModify)
+                                APEnvironment.ObjectMgr.SetObject(mo, true, null);
                             Common.EndCompoundAction();
                         }
                     }
@@ -146,10 +147,10 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
             Common.BeginCompoundAction(Strings.CompoundActSourceUpdate);
 
             IMetaObject mo = _cObj.MetaObject;
-            ComponentObjectUtilities.CheckAndRestoreFolderStructure(APEnvironment.ObjectMgr.GetObjectToRead(mo.ProjectHandle, mo.ObjectGuid));
-            mo = APEnvironment.ObjectMgr.GetObjectToModify(mo);
             try
             {
+                ComponentObjectUtilities.CheckAndRestoreFolderStructure(APEnvironment.ObjectMgr.GetObjectToRead(mo.ProjectHandle, mo.ObjectGuid));
+                mo = APEnvironment.ObjectMgr.GetObjectToModify(mo);
                 CSourceComponentObject cObj = (CSourceComponentObject)mo.Object;
 
                 ProjectSourceHandlerCommon.DeleteNodes(ComponentObjectUtilities.GetFolder(cObj.SourceFolder));
@@ -162,7 +163,8 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
             }
             finally 
             {
-                APEnvironment.ObjectMgr.SetObject(mo, true, null);
+                if (mo.IsToModify)
+                    APEnvironment.ObjectMgr.SetObject(mo, true, null);
                 Common.EndCompoundAction();
             }
             return true;

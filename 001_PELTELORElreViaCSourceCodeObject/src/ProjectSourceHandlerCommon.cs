@@ -74,7 +74,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
                 updateInfo.CreateChangedFileLists(sourceFiles, filesInProject);
 
                 SourceUpdateModel model = new SourceUpdateModel();
-                UpdateSourcesDialog updateSourcesDialog = new UpdateSourcesDialog();
+                using UpdateSourcesDialog updateSourcesDialog = new UpdateSourcesDialog();
 
                 // the value is still stored in the .cBin file (will be overwritten later)
                 bool autoUpdate = cObj.EnableAutoUpdate;

@@ -161,9 +161,10 @@ namespace PELTELOR.ElreVia.CSourceCodeObject.Commands
 								}
 							}
 						}
-						catch
+						catch (Exception ex)
 						{
-							//do not throw to avoid an non-handled operation execution exception
+							//report, do not throw to avoid an non-handled operation execution exception
+							APEnvironment.MessageService.Error(ex.Message, "Error_ExportProjectFailed");
 						}
 					}
 				}
@@ -175,7 +176,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject.Commands
 		/// </summary>
 		private bool ChooseFolderInteractively(string path, out string selectedPath)
 		{
-			FolderBrowserDialog dlg = new FolderBrowserDialog();
+			using FolderBrowserDialog dlg = new FolderBrowserDialog();
 			dlg.RootFolder = System.Environment.SpecialFolder.Desktop;
 			dlg.SelectedPath = path;
 			dlg.ShowNewFolderButton = true;

@@ -177,13 +177,14 @@ namespace PELTELOR.ElreVia.CSourceCodeObject.Commands
 						try
 						{
 							// The lock is held past this method and is released in OnIDEClosed; it
-							// is released here only if opening fails.
+							// is released, and the work folder deleted, here only if opening fails.
 							CommandInteropLocking.LockOperation(node.ObjectGuid, _cmdOp);//currently no cancel is possible
 							cmpBuilder.OpenProjectInIDE();
 						}
 						catch (Exception ex)
 						{
 							CommandInteropLocking.UnlockOperation(node.ObjectGuid, _cmdOp);
+							workFolder.Delete();
 							APEnvironment.MessageService.Error(ex.Message, "Error_OpenIDEFailed");
 						}
 					}

@@ -59,7 +59,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject.Printing
 			nConsumedHeight = 0;
 			Rectangle rect = ctx.ThisPageRect;
 			Graphics graphics = ctx.Graphics;
-			Brush brush = new SolidBrush(Color.Black);
+			using Brush brush = new SolidBrush(Color.Black);
 			int y = rect.Top;
 
 			while (_iCurrentLine < _alLines.Count)

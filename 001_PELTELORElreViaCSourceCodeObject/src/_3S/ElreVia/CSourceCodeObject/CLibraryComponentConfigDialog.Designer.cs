@@ -133,7 +133,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
 
 		private void _btnAddObject_Click(object sender, System.EventArgs e)
 		{
-			var form = new AddDeviceForm();
+			using var form = new AddDeviceForm();
 			form.Initialize(new string[0], null);
 			if (form.ShowDialog(this) == DialogResult.OK)
 			{
@@ -302,7 +302,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
 
 		public IPrintPainterEx CreatePrintPainter(long nPosition, int nLength)
 		{			
-			return new PELTELOR.ElreVia.CSourceCodeObject.Printing.LibraryComponentConfigPrintPainter((CLibraryComponentObject)_metaObject.Object, this.Control.Font);
+			return new PELTELOR.ElreVia.CSourceCodeObject.Printing.LibraryComponentConfigPrintPainter((CLibraryComponentObject)GetObjectToRead().Object, this.Control.Font);
 		}
 		
 		#endregion

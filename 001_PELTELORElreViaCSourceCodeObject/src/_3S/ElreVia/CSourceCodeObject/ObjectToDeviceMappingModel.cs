@@ -110,6 +110,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
 		private IDeviceIdentification _devid = null;
 		private StoredDynamicObject _dynObj = null;
 		private ObjectToDeviceMappingModel _model = null;
+		private Image _devIcon = null;
 
 		/// <summary>
 		/// Created once and shared by all rows that have no device icon.
@@ -176,8 +177,8 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
 						name = _devdesc.DeviceInfo.Name;
 						if (_devdesc.DeviceInfo.Icon != null)
 						{
-							// A new bitmap is created on every call.
-							img = Bitmap.FromHicon(_devdesc.DeviceInfo.Icon.Handle);
+							// The bitmap is created once per row.
+							img = _devIcon ?? (_devIcon = Bitmap.FromHicon(_devdesc.DeviceInfo.Icon.Handle));
 						}
 					}
 					return new IconLabelTreeTableViewCellData(img, name);

@@ -36,18 +36,7 @@ namespace PELTELOR.ElreVia.Tests
 		static string Export(params string[] pous)
 		{
 			HostStandIn.Select(pous.Select(p => "Dev/App/Module/" + p).ToArray());
-			TextWriter console = Console.Out;
-			var output = new StringWriter();
-			Console.SetOut(output);
-			try
-			{
-				new ExportIecFunctionsCommand().ExecuteBatch(new string[0]);
-			}
-			finally
-			{
-				Console.SetOut(console);
-			}
-			return output.ToString();
+			return TestHost.ConsoleOutput(() => new ExportIecFunctionsCommand().ExecuteBatch(new string[0]));
 		}
 
 		static string Text(string path)

@@ -54,18 +54,8 @@ namespace PELTELOR.ElreVia.Tests
 			// An export that cannot write says so.
 			string notAFolder = Path.Combine(target, "file");
 			File.WriteAllText(notAFolder, "");
-			TextWriter console = Console.Out;
-			StringWriter output = new StringWriter();
-			Console.SetOut(output);
-			try
-			{
-				new ExportProjectCommand().ExecuteBatch(new[] { "--path", notAFolder });
-			}
-			finally
-			{
-				Console.SetOut(console);
-			}
-			Assert.StartsWith("Error: ", output.ToString());
+			string output = TestHost.ConsoleOutput(() => new ExportProjectCommand().ExecuteBatch(new[] { "--path", notAFolder }));
+			Assert.StartsWith("Error: ", output);
 		}
 
 		[Fact]
@@ -109,19 +99,9 @@ namespace PELTELOR.ElreVia.Tests
 			HostStandIn.Select("Dev/App/Module");
 			UpdateSourcesCommand command = new UpdateSourcesCommand();
 			Assert.True(command.IsVisible(true));
-			TextWriter console = Console.Out;
-			StringWriter output = new StringWriter();
-			Console.SetOut(output);
-			try
-			{
-				command.ExecuteBatch(new string[0]);
-			}
-			finally
-			{
-				Console.SetOut(console);
-			}
+			string output = TestHost.ConsoleOutput(() => command.ExecuteBatch(new string[0]));
 
-			Assert.Equal("Information: " + Strings.Info_ProjectNotMonitored, output.ToString().Trim());
+			Assert.Equal("Information: " + Strings.Info_ProjectNotMonitored, output.Trim());
 			Assert.Equal("int util(void);\n", Text("Dev/App/Module/Sources/util.h"));
 			Assert.Null(HostStandIn.Find("Dev/App/Module/Sources/sub/added.c"));
 		}

@@ -37,6 +37,23 @@ namespace PELTELOR.ElreVia.Tests
 			return build;
 		}
 
+		/// <summary>Runs the call and gives what it printed.</summary>
+		public static string ConsoleOutput(Action run)
+		{
+			TextWriter console = Console.Out;
+			StringWriter output = new StringWriter();
+			Console.SetOut(output);
+			try
+			{
+				run();
+			}
+			finally
+			{
+				Console.SetOut(console);
+			}
+			return output.ToString();
+		}
+
 		/// <summary>A new primary project with a Windows-target device and an application below it.</summary>
 		public static IMetaObject NewApplication(string projectName = "Test.project")
 		{

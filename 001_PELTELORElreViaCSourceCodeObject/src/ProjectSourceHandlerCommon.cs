@@ -88,9 +88,9 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
                     // Online modification is allowed only between this call and the matching end
                     // call in the finally block.
                     APEnvironment.OnlineUIMgr.BeginAllowOnlineModification();
-                    mo = node.GetObjectToModify();
                     try
                     {
+                        mo = node.GetObjectToModify();
                         cObj = (CSourceComponentObject)mo.Object;
                         DeleteNodes(ComponentObjectUtilities.GetFolder(cObj.SourceFolder));
                         // Clears user source objects from the extensions folder but keeps the IEC
@@ -128,7 +128,10 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
                     }
                     finally
                     {
-                        APEnvironment.ObjectMgr.SetObject(mo, true, null);
+                        // Runs also when taking the object for modification throws, so the online
+                        // modification and the compound action are always closed.
+                        if (mo.IsToModify)
+                            APEnvironment.ObjectMgr.SetObject(mo, true, null);
                         APEnvironment.OnlineUIMgr.EndAllowOnlineModification();
                         Common.EndCompoundAction();
                     }

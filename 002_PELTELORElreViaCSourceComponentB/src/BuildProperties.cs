@@ -41,8 +41,6 @@ namespace PELTELOR.ElreVia.CSourceComponentBuilder
         {
             // Valid only when both a Visual Studio path and an IDE executable name are stored.
             // Neither is checked on disk here.
-            bool valid = true;
-
             // falls der Pfad nicht gefunden wird, Fehler melden
             if (string.IsNullOrEmpty(this.VisualStudioPath))
             {
@@ -54,7 +52,7 @@ namespace PELTELOR.ElreVia.CSourceComponentBuilder
             {
                 return false;
             }
-            return valid;
+            return true;
         }
 
 
@@ -89,23 +87,23 @@ namespace PELTELOR.ElreVia.CSourceComponentBuilder
         /// </summary>
         internal void DetectAndSetExecutableName()
         {
-            string evsIdePath = Path.Combine(this.VisualStudioPath, @"Common7\IDE");
+            string idePath = Path.Combine(this.VisualStudioPath, @"Common7\IDE");
 
             // Die IDE.Exe-Datei muss vorhanden sein
             // (devenv.exe, VCExpress.exe oder WDExpress.exe)
-            if (AuthFile.Exists(Path.Combine(evsIdePath, "devenv.exe")))
+            if (AuthFile.Exists(Path.Combine(idePath, "devenv.exe")))
             {
                 this.IDEExecutableName = "devenv.exe";
                 return;
             }
 
-            if (AuthFile.Exists(Path.Combine(evsIdePath, "VCExpress.exe")))
+            if (AuthFile.Exists(Path.Combine(idePath, "VCExpress.exe")))
             {
                 this.IDEExecutableName = "VCExpress.exe";
                 return;
             }
 
-            if (AuthFile.Exists(Path.Combine(evsIdePath, "WDExpress.exe")))
+            if (AuthFile.Exists(Path.Combine(idePath, "WDExpress.exe")))
             {
                 this.IDEExecutableName = "WDExpress.exe";
                 return;

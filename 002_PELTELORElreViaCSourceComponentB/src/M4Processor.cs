@@ -81,7 +81,6 @@ namespace PELTELOR.ElreVia.CSourceComponentBuilder
             cmdexe.Start();
             // Blocks the calling thread until the script finishes.
             cmdexe.WaitForExit();
-            int exitCode = cmdexe.ExitCode;
             cmdexe.Close();
             
         }

@@ -48,9 +48,9 @@ namespace PELTELOR.ElreVia.CSourceComponentBuilder
         {
             // The project file has to come first, because its name is used to name the filters
             // file and is written into the solution.
-            string vcxproj = CreateProjectFile();
-            CreateFilterFile(vcxproj);
-            return CreateSolutionFile(vcxproj);
+            string projectName = CreateProjectFile();
+            CreateFilterFile(projectName);
+            return CreateSolutionFile(projectName);
         }
 
 

@@ -45,9 +45,9 @@ namespace PELTELOR.ElreVia.CSourceComponentBuilder
     {
       get
       {
-        if (OptionKey.HasValue(IDE_EXECUTABLE_PATH, typeof(string)))
+        if (OptionKey.HasValue(IDE_EXECUTABLE_NAME, typeof(string)))
         {
-          return (string)OptionKey[IDE_EXECUTABLE_PATH];
+          return (string)OptionKey[IDE_EXECUTABLE_NAME];
         }
         else
         {
@@ -56,7 +56,7 @@ namespace PELTELOR.ElreVia.CSourceComponentBuilder
       }
       set
       {
-        OptionKey[IDE_EXECUTABLE_PATH] = value;
+        OptionKey[IDE_EXECUTABLE_NAME] = value;
       }
     }
 
@@ -81,7 +81,7 @@ namespace PELTELOR.ElreVia.CSourceComponentBuilder
 
 
     private static readonly string VISUAL_STUDIO_PATH = "VisualStudioPath";
-    private static readonly string IDE_EXECUTABLE_PATH = "IDEExecutableName";
+    private static readonly string IDE_EXECUTABLE_NAME = "IDEExecutableName";
     /// <summary>
     /// The stored key name differs from the property name. Changing it would orphan settings users
     /// already saved.

@@ -72,7 +72,7 @@ namespace PELTELOR.ElreVia.CSourceComponentBuilder
             using FolderBrowserDialog dialog = new FolderBrowserDialog();
             dialog.Description = Strings.VSBrowseDialogDescription;
             // The main frame is the owner, so the folder dialog stays modal over the application.
-            if(dialog.ShowDialog((IWin32Window)APEnvironment.FrameForm) == DialogResult.OK)
+            if(dialog.ShowDialog(APEnvironment.FrameForm) == DialogResult.OK)
             {
                 this._txtVSPath.Text = dialog.SelectedPath;
             }

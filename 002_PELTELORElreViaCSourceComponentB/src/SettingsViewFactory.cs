@@ -86,9 +86,9 @@ namespace PELTELOR.ElreVia.CSourceComponentBuilder
           {
             // A device property on the stub is used first. Only when none is found is the full
             // device object loaded.
-            IDeviceProperty devProp2 = devProp as IDeviceProperty;
-            if (devProp2 != null)
-              return devProp2.DeviceIdentification;
+            IDeviceProperty deviceProperty = devProp as IDeviceProperty;
+            if (deviceProperty != null)
+              return deviceProperty.DeviceIdentification;
           }
           // we did not find the device properties in the tree, now try to get it directly
           IDeviceObject devObject = (IDeviceObject)APEnvironment.ObjectMgr.GetObjectToRead(device.ProjectHandle, device.ObjectGuid).Object;

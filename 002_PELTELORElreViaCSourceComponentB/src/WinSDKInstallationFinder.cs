@@ -17,12 +17,12 @@ namespace PELTELOR.ElreVia.CSourceComponentBuilder
       string sdkKey = @"SOFTWARE\Microsoft\Microsoft SDKs\Windows";
 
       using RegistryKey baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
-      using RegistryKey version = baseKey.OpenSubKey(sdkKey);
+      using RegistryKey sdkRegistryKey = baseKey.OpenSubKey(sdkKey);
 
       // Nehme die letzte (aktuelle) 
-      if (version != null)
+      if (sdkRegistryKey != null)
       {
-        sdkCurrentInstallFolder = version.GetValue("CurrentInstallFolder", string.Empty).ToString();
+        sdkCurrentInstallFolder = sdkRegistryKey.GetValue("CurrentInstallFolder", string.Empty).ToString();
       }
       return sdkCurrentInstallFolder;
     }

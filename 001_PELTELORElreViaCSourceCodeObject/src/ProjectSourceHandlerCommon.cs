@@ -158,13 +158,13 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
             SourceFileCollector sourceCollector = new SourceFileCollector(cObj);
             sourceCollector.CollectList();
 
-            var rootNode = from node in sourceCollector.List
+            var sourceNodes = from node in sourceCollector.List
                            where SourceFileCollector.IsHeaderFile(node.GetName(false))
                            || SourceFileCollector.IsImplementationFile(node.GetName(false))
                            orderby sourceCollector.GetFilePath(node)  
                            select node;
 
-            foreach (IPSNode2 node in rootNode)
+            foreach (IPSNode2 node in sourceNodes)
             {
                 string pathname = sourceCollector.GetFilePath(node);
                 // Hashing the path as well means a renamed or moved file changes the checksum even
@@ -258,9 +258,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
 
             }
             uint projectCRC, headersCRC;
-            // Outputs are swapped relative to the declaration, so headersCRC receives the project
-            // sum. SourceImportAction's parameter order undoes that swap.
-            ProjectCRC.Calculate(filesInProject, out headersCRC, out projectCRC);
+            ProjectCRC.Calculate(filesInProject, out projectCRC, out headersCRC);
             IProject primaryProject = APEnvironment.Engine.Projects.PrimaryProject; //Always write CRC to file - also for project-archiv
             if (primaryProject != null)
             {
@@ -270,7 +268,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
                 {
                     // Checksums are stored only through the undo manager; Redo applies them at
                     // once and records the previous values for undo.
-                    SourceImportAction action = new SourceImportAction(mo, projectCRC, headersCRC);
+                    SourceImportAction action = new SourceImportAction(mo, headersCRC, projectCRC);
                     undoMgr.AddAction(action);
                     action.Redo();
                 }
@@ -336,17 +334,17 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
             IPSNode2 currentNode = root;
             foreach (string dirName in dirs)
             {
-                bool b = false;
+                bool found = false;
                 foreach (IPSNode node in currentNode.GetNodes())
                 {
                     if (node.GetName(false) == dirName)
                     {
                         // When several children share the name, the last one matched wins.
                         currentNode = node as IPSNode2;
-                        b = true;
+                        found = true;
                     }
                 }
-                if (!b) 
+                if (!found) 
                 {
                     //Add a subfolder
                     IFolderObject folder = APEnvironment.CreateFolderObject();

@@ -41,8 +41,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
 
 		private void AddNode(string file, SourceFileAction action)
 		{
-			ITreeTableNode ttn = new ProjectFileUpdateNode(file, action);
-			_fileChanges.Add(ttn);
+			_fileChanges.Add(new ProjectFileUpdateNode(file, action));
 		}
 
 		internal IMetaObject MetaObject

@@ -124,30 +124,30 @@ namespace PELTELOR.ElreVia.CSourceCodeObject.Commands
 			if (arguments.Length > 1)
 				throw new BatchTooManyArgumentsException(BatchCommand, arguments.Length, 1);
 
-			Guid appGuid = Guid.Empty;
+			Guid componentGuid = Guid.Empty;
 			if (APEnvironment.Engine.Projects.PrimaryProject is IProject proj && (proj.SelectedSVNodes.Length > 0))
 			{
 				foreach (ISVNode node in proj.SelectedSVNodes)
 				{
 					// The first C source node's parent is used as the component; the rest of the
 					// selection is assumed to share it, as IsVisible requires.
-					if (typeof(ICSourceCodeObject).IsAssignableFrom(node.GetMetaObjectStub().ObjectType) && (appGuid == Guid.Empty))
+					if (typeof(ICSourceCodeObject).IsAssignableFrom(node.GetMetaObjectStub().ObjectType) && (componentGuid == Guid.Empty))
 					{
-						appGuid = node.GetMetaObjectStub().ParentObjectGuid;
+						componentGuid = node.GetMetaObjectStub().ParentObjectGuid;
 						break;
 					}
 				}
 
-				// If no C source node was selected, appGuid stays Guid.Empty and is locked and
+				// If no C source node was selected, componentGuid stays Guid.Empty and is locked and
 				// used as is.
-				CommandInteropLocking.LockOperation(appGuid, _cmdOp);
+				CommandInteropLocking.LockOperation(componentGuid, _cmdOp);
 				try
 				{
-					ComponentObjectUtilities.CheckAndRestoreFolderStructure(APEnvironment.ObjectMgr.GetObjectToRead(proj.Handle, appGuid));
-					IMetaObject metaComponent = APEnvironment.ObjectMgr.GetObjectToModify(proj.Handle, appGuid);
+					ComponentObjectUtilities.CheckAndRestoreFolderStructure(APEnvironment.ObjectMgr.GetObjectToRead(proj.Handle, componentGuid));
+					IMetaObject metaComponent = APEnvironment.ObjectMgr.GetObjectToModify(proj.Handle, componentGuid);
 					try
 					{
-						DeclarationsToIECConverter exporter = new DeclarationsToIECConverter(appGuid);
+						DeclarationsToIECConverter exporter = new DeclarationsToIECConverter(componentGuid);
 						exporter.ParseAndExportFunctions();
 
 						(metaComponent.Object as CSourceComponentObject).Compiled = false;
@@ -159,7 +159,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject.Commands
 				}
 				finally
 				{
-					CommandInteropLocking.UnlockOperation(appGuid, _cmdOp);
+					CommandInteropLocking.UnlockOperation(componentGuid, _cmdOp);
 				}
 			}
 		}

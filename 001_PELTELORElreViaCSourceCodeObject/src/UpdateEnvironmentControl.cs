@@ -118,18 +118,18 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
 		{
 			_model.UpdateAllProjects();
 
-			Dictionary<string, string>  sl = new Dictionary<string, string>();
+			Dictionary<string, string>  actionTexts = new Dictionary<string, string>();
 			for (int i = 0; i < _model.Sentinel.ChildCount; i++)
 			{
 				ProjectUpdateNode pun = _model.Sentinel.GetChild(i) as ProjectUpdateNode;
-				sl.Add((string)pun.GetValue((int)ProjectUpdateColumn.Name), APEnvironment.Engine.ResourceManager.GetString(typeof(Resources.Strings), string.Format("ProjectUpdateAction_{0}", ((ProjectUpdateAction)pun.GetValue((int)ProjectUpdateColumn.Action)).ToString())));
+				actionTexts.Add((string)pun.GetValue((int)ProjectUpdateColumn.Name), APEnvironment.Engine.ResourceManager.GetString(typeof(Resources.Strings), string.Format("ProjectUpdateAction_{0}", ((ProjectUpdateAction)pun.GetValue((int)ProjectUpdateColumn.Action)).ToString())));
 			}
 
 			// Returns null instead of an empty dictionary when no project changed.
-			if (sl.Count < 1)
-				sl = null;
+			if (actionTexts.Count < 1)
+				actionTexts = null;
 
-			return sl;
+			return actionTexts;
 		}
 		#endregion
 

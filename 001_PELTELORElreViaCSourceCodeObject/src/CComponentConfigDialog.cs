@@ -132,7 +132,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
         }
 
         #region IEditorView implementation
-        public IEditor Editor => (IEditor)this;
+        public IEditor Editor => this;
         public int ProjectHandle { get; private set; }
         public Guid ObjectGuid { get; private set; }
         public void SetObject(int nProjectHandle, Guid objectGuid)
@@ -151,8 +151,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
         public void Reload()
         {
             this.GetObjectToRead();
-            IObject obj = this._metaObject.Object;
-            CSourceComponentObject cobj = obj as CSourceComponentObject;
+            CSourceComponentObject cobj = this._metaObject.Object as CSourceComponentObject;
 
             _cmpBuilder = new ComponentBuilder(this._metaObject.Object as CSourceComponentObject);
 
@@ -259,7 +258,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
             }
         }
 
-        public Control Control => (Control)this;
+        public Control Control => this;
 
         private void _btnAdd_Click(object sender, EventArgs e)
         {
@@ -375,8 +374,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
                 Reload();
                 return;
             }
-            IObject obj = this._metaObject.Object;
-            if (obj is CSourceComponentObject cobj)
+            if (this._metaObject.Object is CSourceComponentObject cobj)
             {
                 // The whole list is taken from the model and replaces the stored include paths, so
                 // order and removals carry over.
@@ -395,8 +393,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
                 Reload();
                 return;
             }
-            IObject obj = this._metaObject.Object;
-            if (obj is CSourceComponentObject cobj)
+            if (this._metaObject.Object is CSourceComponentObject cobj)
             {
                 cobj.LibraryPaths = this._libraryPathsModel.GetPathList();
             }
@@ -413,8 +410,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
                 Reload();
                 return;
             }
-            IObject obj = this._metaObject.Object;
-            if (obj is CSourceComponentObject cobj)
+            if (this._metaObject.Object is CSourceComponentObject cobj)
             {
                 cobj.LibraryNames = this._libraryModel.GetLibList();
             }
@@ -431,8 +427,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
                 Reload();
                 return;
             }
-            IObject obj = this._metaObject.Object;
-            if (obj is CSourceComponentObject cobj)
+            if (this._metaObject.Object is CSourceComponentObject cobj)
             {
                 cobj.Defines = this._definesModel.GetDefinesList();
             }
@@ -453,8 +448,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
                 Reload();
                 return;
             }
-            IObject obj = this._metaObject.Object;
-            if (obj is CSourceComponentObject cobj)
+            if (this._metaObject.Object is CSourceComponentObject cobj)
             {
                 cobj.RTSComponents = this._rtsConfiguredCmpModel.GetComponents();
             }

@@ -50,8 +50,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
         {
             get
             {
-                var metaObjectStub = APEnvironment.ObjectMgr.GetMetaObjectStub(ProjectHandle, ObjectGuid);
-                return metaObjectStub.Name;
+                return APEnvironment.ObjectMgr.GetMetaObjectStub(ProjectHandle, ObjectGuid).Name;
             }
         }
 
@@ -106,11 +105,10 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
             var textDocument = GetTextDocument(false);
             bool skipSelectWord = (lLinePosition == 0);
             int line = Math.Max((int)lLinePosition - 1, 0);
-            short col = shLineColumn;
             try
             {
                 int lineStartOffset = textDocument.GetLineStartOffset(line);
-                int charOffset = lineStartOffset + col;
+                int charOffset = lineStartOffset + shLineColumn;
                 if (nLength > 0)
                 {
                     // With a length, the range is selected and the caret is placed at its start.
@@ -135,21 +133,20 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
         /// </summary>
         public ITextDocument GetTextDocument(bool bToModify)
         {
-            IMetaObject obj;
+            IMetaObject metaObject;
             if (bToModify)
             {
-                obj = this.Editor.GetObjectToModify();
+                metaObject = this.Editor.GetObjectToModify();
             }
             else
             {
-                obj = this.Editor.GetObjectToRead();
+                metaObject = this.Editor.GetObjectToRead();
             }
-            if (obj == null)
+            if (metaObject == null)
             {
                 return null;
             }
-            var ldObject = (CSourceCodeObject)obj.Object;
-            return ldObject.TextDocument;
+            return ((CSourceCodeObject)metaObject.Object).TextDocument;
         }
 
         public void Mark(long nPosition, int nLength, object tag)

@@ -48,7 +48,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
 			IProjectStructure structure = APEnvironment.ObjectMgr.GetProjectStructure(cmpMo.ProjectHandle);
 			// Records whether this call obtained the modifiable copy itself; only then does it
 			// write the object back.
-			bool wasModifiable = !cmpMo.IsToModify;
+			bool takenForModification = !cmpMo.IsToModify;
 			IMetaObject nodeObjectMo = cmpMo;
 			if (!cmpMo.IsToModify)
 			{
@@ -87,7 +87,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
 				result = true;
 			}
 
-			if (wasModifiable)
+			if (takenForModification)
 			{
 				// Always called when this method took the object for modification, even if nothing
 				// changed, so the object is released; the result flag is passed along with it.

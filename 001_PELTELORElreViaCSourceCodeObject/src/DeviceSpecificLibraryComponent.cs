@@ -37,14 +37,14 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
 		/// </summary>
 		void CreateLibIdentifier()
 		{
-			Guid guidModLib = new Guid("{11C0FC3A-9BCF-4dd8-AC38-EFB93363E521}");
-			if (APEnvironment.ObjectMgr.ExistsObject(_cObj.MetaObject.ProjectHandle, guidModLib))
+			Guid projectInfoGuid = new Guid("{11C0FC3A-9BCF-4dd8-AC38-EFB93363E521}");
+			if (APEnvironment.ObjectMgr.ExistsObject(_cObj.MetaObject.ProjectHandle, projectInfoGuid))
 			{										
 				System.Text.StringBuilder sb = new System.Text.StringBuilder();
 				object objValue;
 
 				// This is the project info object, so the cast follows from the fixed GUID above.
-				ProjectInfoObject.IProjectInfoObject pio = (ProjectInfoObject.IProjectInfoObject)APEnvironment.ObjectMgr.GetObjectToRead(_cObj.MetaObject.ProjectHandle, guidModLib).Object;
+				ProjectInfoObject.IProjectInfoObject pio = (ProjectInfoObject.IProjectInfoObject)APEnvironment.ObjectMgr.GetObjectToRead(_cObj.MetaObject.ProjectHandle, projectInfoGuid).Object;
 
 				if (pio.ContainsValue("Project"))
 				{

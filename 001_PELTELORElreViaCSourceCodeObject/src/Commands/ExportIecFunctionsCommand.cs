@@ -206,7 +206,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject.Commands
 		private static void AddExternalNameAttribute(IPreCompileContext11 comcon, ISignature sign)
 		{
 			// Example: a POU named "Foo" gets the name "foo" plus s_FunctionPostFix.
-			string posixname = sign.OrgName.ToLowerInvariant() + DeclarationsToIECConverter.s_FunctionPostFix;
+			string externalName = sign.OrgName.ToLowerInvariant() + DeclarationsToIECConverter.s_FunctionPostFix;
 
 			try
 			{
@@ -217,7 +217,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject.Commands
 					ITextVarDeclObject textDecl = (ITextVarDeclObject)pou.Interface;
 					// Prepends the attribute line at offset 0 of the declaration text; errors are
 					// swallowed so that one POU does not stop the others.
-					textDecl.TextDocument.Insert(0, string.Format("{{attribute '{0}' := '{1}'}}\n", CompileAttributes.ATTRIBUTE_EXTERNAL_NAME, posixname));
+					textDecl.TextDocument.Insert(0, string.Format("{{attribute '{0}' := '{1}'}}\n", CompileAttributes.ATTRIBUTE_EXTERNAL_NAME, externalName));
 				}
 				APEnvironment.ObjectMgr.SetObject(metaPou, true);
 			}

@@ -37,13 +37,13 @@ namespace PELTELOR.ElreVia.CSourceCodeObject.Printing
 		{
 			_alLines.Add(string.Format("{0}:\r\n", Strings.DeviceMapping));
 
-			foreach (KeyValuePair<IDeviceIdentification, StoredDynamicObject> obj in this._cmpObj.ObjectMapping)
+			foreach (KeyValuePair<IDeviceIdentification, StoredDynamicObject> mapping in this._cmpObj.ObjectMapping)
 			{
-				IDeviceDescription dev = APEnvironment.DeviceRepository.GetDevice(obj.Key);
+				IDeviceDescription dev = APEnvironment.DeviceRepository.GetDevice(mapping.Key);
 				// Used when the device repository does not know the device or has no info for it.
 				string name = Strings.UnknownDev;
 				if (dev != null && dev.DeviceInfo != null) name = dev.DeviceInfo.Name;
-				_alLines.Add(string.Format(Strings.Dev_output, new object[] { name, obj.Key.Id, obj.Key.Type, obj.Key.Version, obj.Value.Filename, obj.Value.Content.Length }));
+				_alLines.Add(string.Format(Strings.Dev_output, new object[] { name, mapping.Key.Id, mapping.Key.Type, mapping.Key.Version, mapping.Value.Filename, mapping.Value.Content.Length }));
 			}
 		}
 

@@ -252,11 +252,11 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
 				if (curDevId.Type != devid.Type || curDevId.Id != devid.Id)
 					continue;
 
-				Version sourceVerison = new Version(curDevId.Version);
-				if (reqVersion.CompareTo(sourceVerison) >= 0 && sourceVerison.CompareTo(matchingObjectVersion) >= 0)
+				Version sourceVersion = new Version(curDevId.Version);
+				if (reqVersion.CompareTo(sourceVersion) >= 0 && sourceVersion.CompareTo(matchingObjectVersion) >= 0)
 				{
 					storedObj = elem.Value;
-					matchingObjectVersion = sourceVerison;
+					matchingObjectVersion = sourceVersion;
 				}
 			}
 			return storedObj != null;

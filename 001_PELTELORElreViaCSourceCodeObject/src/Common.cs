@@ -147,10 +147,8 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
 				if (!libTable.AllReferencedLibraries().Contains(project.Id))
 					continue;
 
-				IObjectManager objMgr = APEnvironment.ObjectMgr;
-
 				//get all C-components
-				LStack<IPSNode> nodes = new LStack<IPSNode>(objMgr.GetProjectStructure(project.Handle).GetNodes());
+				LStack<IPSNode> nodes = new LStack<IPSNode>(APEnvironment.ObjectMgr.GetProjectStructure(project.Handle).GetNodes());
 				// Depth-first walk with an explicit stack, descending only into folders; other
 				// node types are skipped.
 				while (nodes.Count > 0)

@@ -124,16 +124,16 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
             {
                 // We have to get files out of the select SourceView nodes
                 // so the Objectmanager is used.
-                IProjectStructure iProejct = APEnvironment.ObjectMgr.GetProjectStructure(project.Handle);
+                IProjectStructure projectStructure = APEnvironment.ObjectMgr.GetProjectStructure(project.Handle);
                 ISVNode[] iSVSelects = project.SelectedSVNodes;
-                LList<CFunctionDeclaration> chosenFuncs = new LList<CFunctionDeclaration>();
+                LList<CFunctionDeclaration> foundFunctions = new LList<CFunctionDeclaration>();
                 // Iterate over all nodes
                 foreach (ISVNode node in iSVSelects)
                 {
                     // For each CSource, clang must be called
                     if (typeof(ICSourceCodeObject).IsAssignableFrom(node.ObjectType))
                     {
-                        IPSNode2 psNode = iProejct.FindNode(node.ObjectGuid, true) as IPSNode2;
+                        IPSNode2 psNode = projectStructure.FindNode(node.ObjectGuid, true) as IPSNode2;
                         string fileName = builder.GetFilePath(psNode);
                         IList<CDiagnostic> clangDiagnostics = clang.getAllDiagnostics(fileName);
                         if (clangDiagnostics.Count > 0)
@@ -143,13 +143,13 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
                         IList<CFunctionDeclaration> groupFunctions = clang.getAllFunctions(fileName);
                         if (groupFunctions.Count > 0)
                         {
-                            chosenFuncs.AddRange(groupFunctions);
+                            foundFunctions.AddRange(groupFunctions);
                         }
                     }
                 }
 
                 // Only choose functions that has not been found earlier.
-                IEnumerable<LList<CFunctionDeclaration>> grouped = from f in chosenFuncs
+                IEnumerable<LList<CFunctionDeclaration>> grouped = from f in foundFunctions
                                                                    group f by f.ContainingFile into funcGroup
                                                                    select funcGroup.ToLList();
                 foreach (LList<CFunctionDeclaration> group in grouped.ToLList())
@@ -558,7 +558,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
         /// name and, for a POU, its implementation. Returns false if the component object or no
         /// match is found.
         /// </summary>
-        private static bool RemoveExistingPOU(int nProjectHandle, Guid parentObj, string pouName, out string objectName, out IImplementationObject impl)
+        private static bool RemoveExistingPOU(int nProjectHandle, Guid parentObj, string externalName, out string objectName, out IImplementationObject impl)
         {
             objectName = string.Empty;
             impl = null;
@@ -575,7 +575,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
                     continue; // we check pou or dut, that's it.
                 }
                 ExternalCObjectProperty cp = stub.GetProperty(ExternalCObjectProperty.PropertyGuid) as ExternalCObjectProperty;
-                if (cp != null && cp.ExternalName == pouName)
+                if (cp != null && cp.ExternalName == externalName)
                 {
                     objectName = stub.Name;
                     if (typeof(IPOUObject).IsAssignableFrom(stub.ObjectType))

@@ -76,15 +76,15 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
 		/// </summary>
 		internal LDictionary<IDeviceIdentification, StoredDynamicObject> GetMappings()
 		{
-			LDictionary<IDeviceIdentification, StoredDynamicObject> devIdentToObjectPath = new LDictionary<IDeviceIdentification, StoredDynamicObject>();
-			for (int xx = 0; xx < base.UnderlyingModel.Sentinel.ChildCount; xx++)
+			LDictionary<IDeviceIdentification, StoredDynamicObject> mappings = new LDictionary<IDeviceIdentification, StoredDynamicObject>();
+			for (int i = 0; i < base.UnderlyingModel.Sentinel.ChildCount; i++)
 			{
-				var node = base.UnderlyingModel.Sentinel.GetChild(xx) as DeviceNode;
+				var node = base.UnderlyingModel.Sentinel.GetChild(i) as DeviceNode;
 				// Each key is a new DeviceIdentification instance built from the node's stored
 				// one.
-				devIdentToObjectPath.Add(node.DeviceIdentification, node.DynamicObject);
+				mappings.Add(node.DeviceIdentification, node.DynamicObject);
 			}
-			return devIdentToObjectPath;
+			return mappings;
 		}
 
 		/// <summary>

@@ -199,11 +199,11 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
 		/// <summary>
 		/// Adds properties to special folders. Existing properties will be overwritten.
 		/// </summary>
-		private void AddProperties(int nProjectHandle, IObject cmpMo)
+		private void AddProperties(int nProjectHandle, IObject componentObject)
 		{
 			// Each folder is opened, tagged and committed separately, and a folder that is not an
 			// IMetaObject5 is skipped. An existing property of the same type is overwritten.
-			CSourceComponentObject cCmpMo = (CSourceComponentObject)cmpMo;
+			CSourceComponentObject component = (CSourceComponentObject)componentObject;
 			StructuringFolderProperty sourceFolderProperty = new StructuringFolderProperty();
 			sourceFolderProperty.IsSourceFolder = true;
 			StructuringFolderProperty interfaceFolderProperty = new StructuringFolderProperty();
@@ -213,21 +213,21 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
 
 			try
 			{
-				IMetaObject5 mo = APEnvironment.ObjectMgr.GetObjectToModify(nProjectHandle, cCmpMo.SourceFolder) as IMetaObject5;
+				IMetaObject5 mo = APEnvironment.ObjectMgr.GetObjectToModify(nProjectHandle, component.SourceFolder) as IMetaObject5;
 				if (mo != null)
 				{
 					mo.AddProperty(sourceFolderProperty);
 					APEnvironment.ObjectMgr.SetObject(mo, true);
 				}
 
-				mo = APEnvironment.ObjectMgr.GetObjectToModify(nProjectHandle, cCmpMo.InterfaceFolder) as IMetaObject5;
+				mo = APEnvironment.ObjectMgr.GetObjectToModify(nProjectHandle, component.InterfaceFolder) as IMetaObject5;
 				if (mo != null)
 				{
 					mo.AddProperty(interfaceFolderProperty);
 					APEnvironment.ObjectMgr.SetObject(mo, true);
 				}
 
-				mo = APEnvironment.ObjectMgr.GetObjectToModify(nProjectHandle, cCmpMo.ExtensionsFolder) as IMetaObject5;
+				mo = APEnvironment.ObjectMgr.GetObjectToModify(nProjectHandle, component.ExtensionsFolder) as IMetaObject5;
 				if (mo != null)
 				{
 					mo.AddProperty(extensionFolderProperty);

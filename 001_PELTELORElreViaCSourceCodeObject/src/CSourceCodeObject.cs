@@ -286,25 +286,25 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
 			int sPos = lineStart + nOffset;
 			int ePos = sPos + nLength;
 
-			int sl = this.TextDocument.FindLineByOffset(ePos);
+			int ePosLine = this.TextDocument.FindLineByOffset(ePos);
 
 			int start = lineStart;
 			int startLine = iLine;
-			int endLine = sl;
-			int sPos1 = sPos;
-			int ePos1 = ePos;
-			if (sPos1 > ePos1)
+			int endLine = ePosLine;
+			int rangeStart = sPos;
+			int rangeEnd = ePos;
+			if (rangeStart > rangeEnd)
 			{
-				start = this.TextDocument.GetLineStartOffset(sl);
-				startLine = sl;
+				start = this.TextDocument.GetLineStartOffset(ePosLine);
+				startLine = ePosLine;
 				endLine = iLine;
-				sPos1 = ePos;
-				ePos1 = sPos;
+				rangeStart = ePos;
+				rangeEnd = sPos;
 				nLength = -nLength;
 			}
 			var b = new SearchableTextBlock();
 
-			b.Text = RepN((char)0, sPos1 - start) + this.TextDocument.GetText(sPos1, nLength);
+			b.Text = RepN((char)0, rangeStart - start) + this.TextDocument.GetText(rangeStart, nLength);
 
 			int cnt = endLine - startLine + 1;
 			b.PositionIds = new long[cnt];
@@ -415,10 +415,10 @@ END_VAR
 			// a path hash of 1A2B give "__my_lib_main_c_1A2B".
 			string componentIdent = CreateValidIECIdent(this.MetaObject.Name);
 			string parentIdent = CreateValidIECIdent(parent.Name);
-			IPSNode objectNode = APEnvironment.ObjectMgr.GetProjectStructure(MetaObject.ProjectHandle).FindNode(MetaObject.ObjectGuid,
+			IPSNode2 objectNode = APEnvironment.ObjectMgr.GetProjectStructure(MetaObject.ProjectHandle).FindNode(MetaObject.ObjectGuid,
 				true) as IPSNode2;
 			string sourcePath = ComponentBuilding.SourceFileCollector.GetFilePath((ICComponentObjectCommon)parent.Object,
-				objectNode as IPSNode2, '.');
+				objectNode, '.');
 			return string.Format("__{0}_{1}_{2:X}", parentIdent, componentIdent, sourcePath.GetHashCode());
 		}
 

@@ -13,30 +13,22 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
     {
         internal static string IECFunctionName(this CFunctionDeclaration funcDecl)
         {
-            string ident = funcDecl.Function;
-
-            return EncodeToIECIdentifier(ident, true);
+            return EncodeToIECIdentifier(funcDecl.Function, true);
         }
 
         internal static string IECTypeName(this CTypeInfo typeInfo)
         {
-            string ident = typeInfo.TypeName;
-
-            return EncodeToIECIdentifier(ident, true);
+            return EncodeToIECIdentifier(typeInfo.TypeName, true);
         }
 
         internal static string IECVariableName(this CVariableDeclaration varDecl)
         {
-            string ident = varDecl.Name;
-
-            return EncodeToIECIdentifier(ident, false);
+            return EncodeToIECIdentifier(varDecl.Name, false);
         }
 
         internal static string IECMemberName(this CEnumMember enumMember)
         {
-            string ident = enumMember.Name;
-
-            return EncodeToIECIdentifier(ident, false);
+            return EncodeToIECIdentifier(enumMember.Name, false);
         }
 
         /// <summary>

@@ -105,12 +105,12 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
             }
 
             // extract all IEC declared functions and create all the C-declarations required to create the Iecstubs source-code and header file
-            string decCode = string.Empty;
+            string stubCodeFile = string.Empty;
             string outputHeaderFile = string.Empty;
-            // decCode is the path of the newly generated C declarations, which clang parses below.
+            // stubCodeFile is the path of the newly generated C declarations, which clang parses below.
             // outputHeaderFile holds the text copied into iec_external.h.
-            compBuilder.DumpCStubsToFile(pous, out decCode, out outputHeaderFile);
-            if (string.IsNullOrEmpty(decCode) || string.IsNullOrEmpty(outputHeaderFile))
+            compBuilder.DumpCStubsToFile(pous, out stubCodeFile, out outputHeaderFile);
+            if (string.IsNullOrEmpty(stubCodeFile) || string.IsNullOrEmpty(outputHeaderFile))
             {
                 throw new ApplicationException("Creating C stub functions failed");
             }
@@ -163,10 +163,10 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
             LStringBuilder sb = AddRequiredHeaderIncludes(sourceCode);
 
             // write the current content of the stubs file to a file in the build folder
-            string decCodeStubs = Path.Combine(compBuilder.BuildConfigurator.BuildFolderLocation, string.Format("Current_{0}", Path.GetFileName(decCode)));
-            // The merged text is written to disk so clang can parse it as a file. A decCode of
+            string currentStubsFile = Path.Combine(compBuilder.BuildConfigurator.BuildFolderLocation, string.Format("Current_{0}", Path.GetFileName(stubCodeFile)));
+            // The merged text is written to disk so clang can parse it as a file. A stubCodeFile of
             // "...\stubs.c" gives "Current_stubs.c" in the build folder.
-            AuthFile.WriteAllText(decCodeStubs, sb.ToString(), Common.UTF8WithoutBom);
+            AuthFile.WriteAllText(currentStubsFile, sb.ToString(), Common.UTF8WithoutBom);
 
             // create a clang based c source code parser and add the parsed function prototypes from the current 'Export' source code to the lists
             Clang clang = new Clang();
@@ -178,8 +178,8 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
             LList<SharpedClang.CFunctionDeclaration> funcsCurrent = new LList<SharpedClang.CFunctionDeclaration>();
             LList<SharpedClang.CFunctionDeclaration> funcsNew = new LList<SharpedClang.CFunctionDeclaration>();
 
-            funcsCurrent.AddRange(clang.getAllFunctions(decCodeStubs));
-            funcsNew.AddRange(clang.getAllFunctions(decCode));
+            funcsCurrent.AddRange(clang.getAllFunctions(currentStubsFile));
+            funcsNew.AddRange(clang.getAllFunctions(stubCodeFile));
 
             // generate stub functions for missing C-source code entries which are needed to export all IEC function declarations
             foreach (SharpedClang.CFunctionDeclaration m in funcsNew.Except(funcsCurrent, new CFunctionEqualityComparer()))
@@ -356,7 +356,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
             list.Add("CmpItf.h");
             list.Add("CmpErrors.h");
             list.Add(BuildConfigurator.InternalObjectName + "Dep.h");
-            list.Add("iec_external.h");
+            list.Add(s_IecStubsHeaderObjName);
             return list.ToArray();
         }
 

@@ -10,7 +10,7 @@ namespace PELTELOR.ElreVia.CSourceCodeObject
 		/// </summary>
 		protected static bool IsProjectNode(TreeTableViewNode node)
 		{
-			return node.View.GetModelNode(node) as ProjectUpdateNode is ProjectUpdateNode;
+			return node.View.GetModelNode(node) is ProjectUpdateNode;
 		}
 	}
 }

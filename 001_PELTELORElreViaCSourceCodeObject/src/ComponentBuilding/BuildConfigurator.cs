@@ -58,14 +58,14 @@ namespace PELTELOR.ElreVia.CSourceCodeObject.ComponentBuilding
 
 			// The build folder itself, ".", is always the first include path.
 			_includePaths.Add(@".");
-			foreach (var lib in cmpObj.IncludePaths.Where(lib => !string.IsNullOrWhiteSpace(lib)))
+			foreach (var includePath in cmpObj.IncludePaths.Where(includePath => !string.IsNullOrWhiteSpace(includePath)))
 			{
-				_includePaths.Add(GetFullPath(lib, buildFolder));
+				_includePaths.Add(GetFullPath(includePath, buildFolder));
 			}
 
-			foreach (var lib in cmpObj.LibraryPaths.Where(lib => !string.IsNullOrWhiteSpace(lib)))
+			foreach (var libraryPath in cmpObj.LibraryPaths.Where(libraryPath => !string.IsNullOrWhiteSpace(libraryPath)))
 			{
-				_libraryPaths.Add(GetFullPath(lib, buildFolder));
+				_libraryPaths.Add(GetFullPath(libraryPath, buildFolder));
 			}
 
 			// This is stored lazily, so Libraries reflects the component's names at the time it is

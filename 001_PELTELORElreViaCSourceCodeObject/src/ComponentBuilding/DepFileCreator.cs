@@ -39,8 +39,8 @@ namespace PELTELOR.ElreVia.CSourceCodeObject.ComponentBuilding
 			AddAdditionalItfs();
 			AddAdditionalImports();
 
-			var depFileCreation = System.IO.Path.Combine(this.BuildConfigurator.BuildFolderLocation, this.BuildConfigurator.InternalObjectName + @"Dep.m4");
-			AuthFile.WriteAllText(depFileCreation, _fileContent, Common.UTF8WithoutBom);
+			var depFilePath = System.IO.Path.Combine(this.BuildConfigurator.BuildFolderLocation, this.BuildConfigurator.InternalObjectName + @"Dep.m4");
+			AuthFile.WriteAllText(depFilePath, _fileContent, Common.UTF8WithoutBom);
 		}
 
 		private void SetNameAndId()

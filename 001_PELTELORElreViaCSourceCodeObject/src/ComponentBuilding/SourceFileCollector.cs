@@ -62,8 +62,8 @@ namespace PELTELOR.ElreVia.CSourceCodeObject.ComponentBuilding {
 
 			// The node is looked up by the component's own guid, so collecting starts at the
 			// component and not at its source folder.
-			IPSNode2 cCmpSource = structure.FindNode(CComponent.MetaObject.ObjectGuid, true) as IPSNode2;
-			CollectAllSourceFiles(cCmpSource);
+			IPSNode2 componentNode = structure.FindNode(CComponent.MetaObject.ObjectGuid, true) as IPSNode2;
+			CollectAllSourceFiles(componentNode);
 		}
 
 		/// <summary>
